@@ -1,0 +1,21 @@
+using UnityEngine;
+using Game;
+using Skill;
+
+namespace Player
+{
+    public class EffectImmunity : ARelic
+    {
+        [SerializeField]
+        protected Effect m_Effect;
+
+        public override void Active(PlayerData player)
+        {
+            if (player.IsAffected(m_Effect))
+            {
+                player.RemoveEffect(m_Effect);
+                print("Relic immunity, remove effect");
+            }
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class FightPosition : MonoBehaviour
+{
+    [SerializeField] private Transform m_posPlayer, m_posEnemy;
+
+    private Vector3 m_initPosPlayer, m_initPosEnemy;
+
+    private GameObject m_tmpEnemy;
+
+    public static FightPosition instance;
+    private void Awake()
+    {
+        instance = this;
+
+    }
+
+    void Start()
+    {
+        m_initPosPlayer = PlayerData.Instance.PlayerRenderer.transform.position;
+    }
+
+    public void MovePlayer(GameObject Player)
+    {
+        Player.transform.position = m_posPlayer.position;
+    }
+
+    public void ResetPlayer()
+    {
+        PlayerData.Instance.PlayerRenderer.transform.position = m_initPosPlayer;
+    }
+
+    public void MoveEnemy(GameObject Enemy)
+    {
+        m_tmpEnemy = Enemy;
+
+        m_initPosEnemy = Enemy.transform.position;
+
+        Enemy.transform.position = m_posEnemy.position;
+    }
+
+    public void ResetEnemy()
+    {
+        if(m_tmpEnemy != null)
+        m_tmpEnemy.transform.position = m_initPosEnemy;
+    }
+}

@@ -1,0 +1,101 @@
+namespace Game
+{
+	public enum ItemName
+	{
+		Debug,
+		LifeRelic,     
+		GoldRelic,     
+		DiscountCard,  
+		BerserkerRelic,
+		ExecuteRelic,  
+		SurviveRelic,  
+		ApothecaryRelic,
+		BlackbeardMustache, 
+		BlackbeardRugRelic,
+		CarribbeanSchnapps, 
+		SleeperRelic,  
+		BanishRelic,   
+		BlindnessRelic,
+		KrabbyPatty,   
+		KrabbyPattyPlus,
+		CrabPaw,
+		SirenFin,
+		KrakenTentacle,
+		PotionBag,
+		ThiefHat,      
+		DodgeHat,      
+		Schnapps,      
+		TradeRelic,
+		
+		//Weapon
+		Sword,
+		BluntSword,
+		Potion,
+		VampiricSword,
+		WoodSword,
+		Chopper,
+		CrabScepter,
+
+		PotionLoot,
+		
+		//new especial item
+		cacheOeil,
+		moustache,
+		carteMembre1,
+		carteMembre2,
+		cleShop,
+		chapeauBleu,
+		dice,
+		collierMickey,
+		boursePercee,
+		pendentifTrefle,
+		boussole,
+		enclume,
+		bouleDeCrystal,
+		pendentifVengeur,
+		chapeauBerserk,
+		pendentifCrane,
+		kitCrochettage,
+		bagMoyen,
+		bagGrand,
+		
+		// item ennemy
+		conserve1,
+		conserve2,
+		conserve3,
+		packPotion,
+		aretePoisson,
+		bagRandom,
+		poissonPourri,
+		burger,
+		chapeauGris,
+		/// <summary>
+		///Weapon
+		/// </summary>
+		bandana,
+		woodsword2,
+		normalSword1,
+		normalSword2,
+		hachoir,
+		bloodSword,
+		crabScepter1,
+		crabScepter2,
+		pelle,
+		fleuret,
+		masterSword,
+		executor,
+		demonEdge,
+		woodsword1,
+		
+		//RewardItems
+		rewardGold300,
+		rewardGold150,
+		rewardGold500,
+		rewardLife50,
+		rewardLife100,
+		rewardEsquiv10,
+		rewardCritic10,
+		rewardCritic15,
+		rewardParot
+	}
+}

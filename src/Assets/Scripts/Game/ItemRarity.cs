@@ -1,0 +1,11 @@
+namespace Game
+{
+	public enum ItemRarity
+	{
+		Basic,
+		Common,
+		Rare,
+		Epic,
+		Legendary
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	public enum ItemType
+	{
+		Weapon,
+		Relic,
+		Potion,
+		Hat
+	}
+}

@@ -1,0 +1,11 @@
+namespace Game
+{
+	public enum WeaponRarity
+	{
+		Basic,
+		Common,
+		Rare,
+		Epic,
+		Legendary
+	}
+}

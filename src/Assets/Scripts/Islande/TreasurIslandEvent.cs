@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class TreasurIslandEvent : MonoBehaviour
+{
+    [SerializeField]
+    private EventIsland m_EventIsland;
+
+    [SerializeField]
+    private int m_MinGold;
+
+    [SerializeField]
+    private int m_MaxGold;
+
+    private void OnMouseDown()
+    {
+        GetComponent<Collider2D>().enabled = false;
+        m_EventIsland.CheckIfChestIsDone();
+        GetComponent<Animator>().SetTrigger("open");
+        int gold = Random.Range(m_MinGold, m_MaxGold);
+        PlayerData.Instance.Coin += gold;
+        FeedBackManager.Instance.StealCoinFeedBack(gameObject);
+    }
+
+    public EventIsland GetEventIsland
+    {
+        set
+        {
+            m_EventIsland = value;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class EnableTimer : AMission {
+
+    public override void CheckMission()
+    {
+        foreach (var item in this.GetComponents<AMission>())
+        {
+            if(item.Succes)
+            {
+                return;
+            }
+        }
+
+        
+            Timer tmp = Timer.instance;
+
+            tmp.EnableTimer(InitValue);
+        
+    }
+
+    public override void InitMission()
+    {
+        if (!IsInit)
+        {
+            SaveMissionData();
+            IsInit = true;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game
+{
+    public class TextTranslate : MonoBehaviour
+    {
+        [SerializeField]
+        protected WordingId m_Id;
+
+        protected Text m_Text;
+
+        protected void Start()
+        {
+            m_Text = GetComponent<Text>();
+
+            if (m_Text == null)
+            {
+                Destroy(this);
+            }
+        }
+
+        protected void Update()
+        {
+            if (!WordingManager.Instance.IsReady)
+            {
+                return;
+            }
+
+            m_Text.text = WordingManager.Instance.GetWord(m_Id);
+            Destroy(this);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Game
+{
+	[Serializable]
+	public enum Rarity
+	{
+		Common,
+		Rare,
+		Boss,
+		Shop,
+		Reward
+	}
+}

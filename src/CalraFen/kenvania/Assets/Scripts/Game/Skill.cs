@@ -1,0 +1,12 @@
+namespace Game
+{
+	public enum Skill
+	{
+		Attack,
+		Heal,
+		Boost,
+		Invoke,
+		Vampiric,
+		Blindness
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	public enum StateRelicInventory
+	{
+		NotInit,
+		Empty,
+		Default,
+		Select
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine.UI;
+
+namespace Player
+{
+	[Serializable]
+	public struct RelicInterface
+	{
+		public Text Title, Description, Attack, Life, Special;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RogueLikeManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Item;
+
+namespace Player
+{
+    public class Trader : ARelic
+    {
+        [SerializeField] 
+        protected int m_Percent;
+        
+        public override void Active(PlayerData player)
+        {
+            CheckSingleUse();
+            GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
+            foreach (GameObject g in items)
+            {
+                g.GetComponent<GameItem>().Price -= (m_Percent * g.GetComponent<GameItem>().Price)/100;
+            }
+        }
+    }
+}
