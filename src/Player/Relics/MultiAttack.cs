@@ -18,7 +18,7 @@ namespace Player
         public override void Active(PlayerData player)
         {
             CheckSingleUse();
-            if (m_EnemyType != Game.EnemyType.None && m_EnemyType != player.LastMobAttack.Type)
+            if (m_EnemyType != Game.EnemyType.All && m_EnemyType != player.LastMobAttack.Type)
                 return;
             if (m_HealthPercent == 0)
             {

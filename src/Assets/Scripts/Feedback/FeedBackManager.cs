@@ -147,7 +147,7 @@ public class FeedBackManager : MonoBehaviour
         }
     }
 
-    public void FadeScreen(bool stateFade,float delay)
+    public void FadeScreen(bool stateFade = true,float delay = 0f)
     {
         StartCoroutine(Fade(stateFade, delay));
     }
@@ -201,7 +201,7 @@ public class FeedBackManager : MonoBehaviour
         
     }
 
-    public void RobeLife(Vector3 start, GameObject end, float speed, float delay)
+    public void RobeLife(Vector3 start, GameObject end, float speed, float delay = 0f)
     {
         GameObject go = Instantiate(m_FxRobeLife, start, Quaternion.identity, transform);
         go.SetActive(true);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Fight;
 using Ennemy;
-using Ennemy.Attack;
 
 namespace Player
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ActionPoint;
 using Player;
-using Affix;
 using Game;
 using Fight;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using Ennemy;
 using Game;
 using Player;
-using Dialog;
 
 namespace Fight
 {
@@ -697,7 +696,7 @@ namespace Fight
                     MissionManager.instance.ActiveMission(GameEvent.MobAttack, Scene.Fight, StatID.damageSubi);
                 
                 enemy.Life -= (int)damage - enemy.Defense;
-                FightManager.Instance.BattleText.ShowFloatingDamage(enemy, (int)damage - enemy.Defense, (enemy.Defense > 0) ? AttackType.Defended : AttackType.Attack); 
+                FightManager.Instance.BattleText.ShowFloatingDamage(enemy, (int)damage - enemy.Defense, (enemy.Defense > 0) ? AttackType.Blocked : AttackType.Damage); 
             }
             
             if(GetComponent<EnnemyClass>() != null && GetComponent<EnnemyClass>().BuffedAttack)

@@ -1,4 +1,3 @@
-using Integration;
 using UnityEngine;
 
 namespace Player

@@ -1,0 +1,8 @@
+namespace Game
+{
+    public enum MapPhases
+    {
+        STATE_FIGHT,
+        STATE_SHOP
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections;
+using Game;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Fight
+{
+    public class PoolBattleFloatingText : MonoBehaviour
+    {
+        [SerializeField] protected Text[] m_Texts; // the pool, hidden at start
+        [SerializeField] protected float m_Duration = 1f;
+        protected int m_Index;
+
+        public void ShowFloatingDamage(ACharacter character, int value, AttackType type)
+        {
+            ShowFloatingText(character, (type == AttackType.Heal ? "+" : "-") + Mathf.Max(value, 0), type);
+        }
+
+        public void ShowFloatingText(ACharacter character, string text, AttackType type)
+        {
+            Text floating = m_Texts[m_Index++ % m_Texts.Length];
+            floating.transform.position = character.FloatTextPosition.transform.position;
+            floating.text = text;
+            floating.color = type == AttackType.Heal ? Color.green : type == AttackType.Blocked ? Color.gray : Color.red;
+            floating.gameObject.SetActive(true);
+            StartCoroutine(Hide(floating));
+        }
+
+        protected IEnumerator Hide(Text floating)
+        {
+            yield return new WaitForSeconds(m_Duration);
+            floating.gameObject.SetActive(false);
+        }
+    }
+}

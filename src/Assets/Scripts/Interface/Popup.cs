@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Interface
+{
+    public class Popup : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Interfaces
+{
+    public class RelicListManager : MonoBehaviour
+    {
+    }
+}
