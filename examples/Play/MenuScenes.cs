@@ -124,6 +124,9 @@ namespace Play
                 quests.Add(Add<QuestUI>(quest, ("m_DescrptionText", Text("Mission" + n, quest)), ("m_CompteurValue", count), ("m_RewardText", Text("Reward" + n, quest)),
                     ("m_IsComplete", done), ("m_BtnReward", Button("Claim" + n, quest, () => ui.AddRelic(slot)).gameObject),
                     ("m_Bar", Make("Bar" + n, quest).AddComponent<Image>()), ("m_id", i)));
+                // The complete mark and the reward button stay hidden until the quest's UI shows a success.
+                done.SetActive(false);
+                Get<GameObject>(quests[i], "m_BtnReward").SetActive(false);
             }
             Button play = Button("Play", canvas, ui.LoadLevel);
             play.onClick.AddListener(() => ui.DisableButton(play));
@@ -181,6 +184,8 @@ namespace Play
             Mission<DamageSubi>(medium, MissionType.Qdmg100, hurt, fight, StatID.damageSubi, 100, WordingId.Qdmg100, WordingId.DBurger, WordingId.OR300, 1);
             Mission<Compteur>(medium, MissionType.Qshield20, spell, fight, StatID.shieldUse, 20, WordingId.Qshield20, WordingId.Dshield20, WordingId.Vie50, 3);
             Mission<Compteur>(medium, MissionType.QtripleAttq, spell, fight, StatID.attaqueZone, 1, WordingId.QtripleAttq, WordingId.DEnclume, WordingId.OR300, 1);
+            // Survive one blow of 10 damage or more (DamageSubiWDie).
+            Mission<DamageSubiWDie>(medium, MissionType.Qlife200, hurt, fight, StatID.damageSubi, 10, WordingId.Qlife200, WordingId.Qlife200, WordingId.Vie50, 3, false);
             Mission<WinGold>(medium, MissionType.Qgold800, GameEvent.GoldReceive, Game.Scene.Treasure, StatID.orCollecte, 800, WordingId.Qgold800, WordingId.Dor800, WordingId.OR300, 1, false);
             Mission<Compteur>(hard, MissionType.Qboost150, spell, fight, StatID.attaqueBuff, 150, WordingId.Qboost150, WordingId.DBoost150, WordingId.OR500, 2);
             Mission<Compteur>(hard, MissionType.Qmiss, hit, fight, StatID.MissAttq, 15, WordingId.Qmiss, WordingId.Dmiss15, WordingId.Esquive10, 6);

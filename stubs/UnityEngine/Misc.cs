@@ -32,7 +32,8 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "UnityStandIn");
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // The system's language: French when the user interface's culture is (LANG=fr_FR...), else English; tests may set it.
+        public static SystemLanguage systemLanguage { get; set; } = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? SystemLanguage.French : SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
         public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
     }

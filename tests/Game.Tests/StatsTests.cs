@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -6,18 +7,35 @@ namespace Game.Tests
     public class StatsTests
     {
         [Fact]
-        public void KillsAreSavedAndReadBackByTheNextGame()
+        public void KillsAreSavedOnTheWayToTheShopAndReadBackByTheNextGame()
         {
             using Session s = new Session();
             s.Load(3);
-            StatManager.instance.IncreaseStat(StatID.crabe, 2);
-            StatManager.instance.IncreaseStat(StatID.crabe, 1);
-            StatManager.instance.Save(Path.Combine(s.Dir, "stats.dat"));
+            s.Do("wait 2");
+            MissionTests.Fight(s);
+            s.Do("click Chest", "wait 3", "click TakeGold", "wait 3", "click GoShop", "wait 3");
 
             s.Restart();
             s.Load(3);
-            Assert.Equal(3, StatManager.instance.GetStatValue(StatID.crabe));
+            Assert.Equal((1, 1), (StatManager.instance.GetStatValue(StatID.crabe), StatManager.instance.GetStatValue(StatID.pirate)));
             Assert.Equal(-1, StatManager.instance.GetStatValue(StatID.sirene));
+        }
+
+        [Fact]
+        public void LevelsIslandComesBackAsSavedAndNullStaysNull()
+        {
+            using Session s = new Session();
+            string path = Path.Combine(s.Dir, "levels.dat");
+            LevelsIsland map = new LevelsIsland { NumberIsland = 3 };
+            map.AddNumberIslandBranch(2);
+            map.AddNumberIslandBranch(4);
+            map.AddIslandID(7);
+            map.Save(path, map);
+            LevelsIsland back = map.Load(path);
+            Assert.Equal((2, 4, 7, 3), (back.GetNumberIslandBranch(0), back.GetNumberIslandBranch(1), back.GetNumberIslandID(0), back.NumberIsland));
+            Assert.Throws<ArgumentOutOfRangeException>(() => back.GetNumberIslandID(1));
+            map.Save(path, null);
+            Assert.Null(map.Load(path));
         }
     }
 }

@@ -110,6 +110,7 @@ public class GameManager : MonoBehaviour
             {
                 MissionManager.instance.EquipRelic();
                 PlayerPrefs.DeleteKey("Reward");
+                MissionManager.instance.RelicReward().Clear();
             }
 
         }

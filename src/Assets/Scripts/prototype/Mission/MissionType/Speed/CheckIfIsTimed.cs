@@ -9,7 +9,7 @@ public class CheckIfIsTimed : AMission {
             return;
         }
 
-        if (Timer.instance.GetTime() >= 0)
+        if (Timer.instance.GetTime() > 0)
         {
 
             Succes = true;
