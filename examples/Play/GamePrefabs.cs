@@ -77,9 +77,12 @@ namespace Play
         // An enemy prefab tagged "Enemy": EnnemyClass + SkillManager + BoxCollider2D, its texts (NAMELife, NAMEAttack, NAMETurns,
         // NAMEReady, NAMEShield, NAMEStunned), a chrono animator whose "Chrono" clip calls UpdateUIChrono, and its own animator.
         // Extra fields go to the SkillManager when it has them, else to the EnnemyClass.
-        public static EnnemyClass Enemy(string name, StatID stat, int life, int attack, int turns, params (string field, object value)[] extra)
+        public static EnnemyClass Enemy(string name, StatID stat, int life, int attack, int turns, params (string field, object value)[] extra) =>
+            EnemyOn(Prefab(name, "Enemy"), stat, life, attack, turns, extra);
+
+        public static EnnemyClass EnemyOn(GameObject go, StatID stat, int life, int attack, int turns, params (string field, object value)[] extra)
         {
-            GameObject go = Prefab(name, "Enemy");
+            string name = go.name;
             bool big = extra.Any(e => e.field == "m_Doublecase");
             go.AddComponent<BoxCollider2D>().size = new Vector2(big ? 30f : 12f, 12f);
             Animator animator = Clips(go);
@@ -140,19 +143,21 @@ namespace Play
             b.Spider = Enemy("Spider", StatID.araigne, 25, 5, 3, ("m_HasVampiric", true), ("m_Vampiric", 50));
             b.Mage = Enemy("Mage", StatID.mage, 25, 4, 3, ("m_HasHeal", true), ("m_Heal", 15), ("m_HasBoost", true));
             b.Totem = Enemy("Totem", StatID.totem, 40, 0, 2, ("m_noAttack", true), ("m_HasInvoke", true), ("m_InvokeMonsters", new[] { b.Crabling }),
-                ("m_HasBuffDefense", true), ("m_Priority", 1), ("m_MinPowerValue", 1), ("m_Type", EnemyType.Invoker));
+                ("m_HasBoost", true), ("m_Priority", 1), ("m_MinPowerValue", 1), ("m_Type", EnemyType.Invoker));
             b.Skeleton = Enemy("Skeleton", StatID.squelette, 30, 7, 3, ("m_HasRevive", true));
             b.Bones = Enemy("Bones", StatID.squelette, 12, 0, 2, ("m_noAttack", true), ("m_IsFinalReviveForm", true), ("m_RevivePrefab", b.Skeleton));
             Set(b.Skeleton.GetComponent<SkillManager>(), "m_DeadPrefab", b.Bones);
             b.Siren = Enemy("Siren", StatID.sirene, 30, 6, 3, ("m_HasBuffDefense", true), ("m_HasBlindness", true), ("m_PourcentageEsquive", 10));
             b.KingCrab = BossOf(Enemy("KingCrab", StatID.roiCrabe, 120, 10, 3, ("m_Doublecase", true), ("m_HasInvoke", true),
                 ("m_InvokeMonsters", new[] { b.Crabling }), ("m_HasHeal", true), ("m_Heal", 20)), WordingId.Kingcrab, "EndBoss1");
-            b.Tiki = BossOf(Enemy("Tiki", StatID.tiki, 150, 10, 3, ("m_Doublecase", true), ("m_HasBuffAttack", true), ("m_HasBlindness", true)), null, "EndBoss2");
+            // The Tiki stays on its island when it dies (EnnemyClass calls Animation.EndBossFinal): the player sails on to the next island.
+            b.Tiki = BossOf(Enemy("Tiki", StatID.tiki, 150, 10, 3, ("m_Doublecase", true), ("m_DontDestroyOnDie", true), ("m_HasBuffAttack", true), ("m_HasBlindness", true)), null, null);
+            Add<PlayerDontMove>(b.Tiki.gameObject);
             b.Tentacle = Enemy("Tentacle", StatID.totem, 50, 7, 2, ("m_Type", EnemyType.Invocation), ("m_Priority", 1));
             b.Kraken = BossOf(Enemy("Kraken", StatID.craken, 200, 12, 4), WordingId.Kraken, "EndBoss2");
             Add<Kraken>(b.Kraken.gameObject, ("Tentacles", new[] { b.Tentacle.gameObject, Enemy("Tentacle2", StatID.totem, 50, 7, 3, ("m_Type", EnemyType.Invocation), ("m_Priority", 1)).gameObject }));
-            // The last guardian stays on its island when it dies (EnnemyClass calls Animation.EndBossFinal) and wins the game.
-            b.Ghost = BossOf(Enemy("Ghost", StatID.sendMan, 250, 14, 3, ("m_Doublecase", true), ("m_DontDestroyOnDie", true), ("m_HasBlindness", true),
+            // The last guardian's death wins the game (PlayerDontMove with Win).
+            b.Ghost = BossOf(Enemy("Ghost", StatID.sendMan, 250, 14, 3, ("m_Doublecase", true), ("m_HasBlindness", true),
                 ("m_HasVampiric", true), ("m_Vampiric", 30)), WordingId.Ghost, null);
             Add<PlayerDontMove>(b.Ghost.gameObject, ("m_Win", true));
             return b;
@@ -168,7 +173,12 @@ namespace Play
                 new[] { Group(b.Skeleton, b.Skeleton), Group(b.BigPirate, b.Mage), Group(b.Siren, b.Spider, b.Bat) },
                 new[] { Group(b.BigPirate, b.BigPirate), Group(b.Skeleton, b.Siren, b.Totem), Group(b.BigPirate, b.Mage, b.Pirate) },
             };
-            GameObject[] bosses = { Group(b.KingCrab), Group(b.Tiki), Group(b.Kraken), Group(b.Ghost) };
+            GameObject[][] bosses =
+            {
+                new[] { Group(b.KingCrab), Group(b.KingCrab, b.Crab) }, new[] { Group(b.Tiki) },
+                new[] { Group(b.Kraken), Group(b.Kraken, b.Crabling) },
+                new[] { Group(b.Ghost) },
+            };
             List<GenericLootDropTableGameObject> levels = new List<GenericLootDropTableGameObject>();
             void Level(int act, IEnumerable<GameObject> groups, IEnumerable<GameObject> islands)
             {
@@ -189,7 +199,7 @@ namespace Play
             {
                 for (int i = 0; i < 3; i++)
                     Level(act, acts[act], act == 0 && i == 0 ? new GameObject[0] : events);
-                Level(act, new[] { bosses[act] }, new GameObject[0]);
+                Level(act, bosses[act], new GameObject[0]);
             }
             Level(3, acts[3], events);
             return levels;
@@ -248,7 +258,7 @@ namespace Play
                 Line("ParrotGold", WordingId.EventIslandParrotDialogue3), Line("ParrotJoins", WordingId.EventIslandParrotDialogue4),
                 Line("ParrotRefused", WordingId.EventIslandParrotDialogue5));
             // Give k potions: the reply of index k-1 (thanks, 100 gold, the parrot joins once EventManager's count is reached).
-            Button[] gives = Enumerable.Range(0, 3).Select(i => Choice("Give" + (i + 1), p, ("ChangeIndexPotion", i), ("TakeOfPotion", i + 1))).ToArray();
+            Button[] gives = Enumerable.Range(0, 3).Select(i => Choice("Give" + (i + 1), p, ("ChangeIndexPotion", i), ("TakeOfPotion", i + 1), ("DisableGameObject", Get<GameObject>(p, "m_Button")))).ToArray();
             foreach (Button give in gives) give.interactable = false;
             Choice("Refuse", p).onClick.AddListener(p.Refuse);
             Set(p, "m_leonButton", gives);
@@ -413,10 +423,10 @@ namespace Play
     // (an int, float or GameObject argument). Kept in prefabs, it is remapped to the clone by Instantiate as Unity's are.
     public class ArgCall : MonoBehaviour
     {
-        [SerializeField] Component m_Target;
-        [SerializeField] string m_Method;
-        [SerializeField] GameObject m_Object;
-        [SerializeField] float m_Number;
+        [SerializeField] Component m_Target = null;
+        [SerializeField] string m_Method = null;
+        [SerializeField] GameObject m_Object = null;
+        [SerializeField] float m_Number = 0f;
 
         public void Call()
         {

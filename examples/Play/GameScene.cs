@@ -57,7 +57,7 @@ namespace Play
             CarteManager carte = Add<CarteManager>(map, ("m_AnimatorCarte", map.AddComponent<Animator>()));
             GameObject chart = Make("MapPanel", map);
             Label("MapTitle", chart, "Sea chart: tap the lit island to sail on");
-            Button[] mapSteps = Enumerable.Range(1, 4).Select(i => Button("Map" + i, chart, carte.nextStepCarte)).ToArray();
+            Button[] mapSteps = Enumerable.Range(1, 4).Select(i => Button("Isle" + i, chart, carte.nextStepCarte)).ToArray();
             foreach (Button step in mapSteps.Skip(1)) step.interactable = false;
             mapSteps[0].onClick.AddListener(() => GameManager.Instance.EnableTutorial());
             Set(carte, "MapObject", new[] { chart });
@@ -91,6 +91,7 @@ namespace Play
             FightManager fight = Add<FightManager>(Make("FightManager"), ("m_Ennemy", new List<EnnemyClass>()), ("m_EnnemyPrefab", new List<GameObject>()),
                 ("m_SpriteIslandBackground", new Sprite[0]), ("m_BattleText", battleText), ("m_CamManager", cameras), ("m_TreasurPrefab", chests[0]));
             Add<SaveWeapon>(Make("SaveWeapon"), ("m_Weapons", new[] { weapons[0][1].gameObject, weapons[1][0].gameObject }));
+            Add<LOOTRELIC>(Make("LootRelic"), ("m_RelicAActiver", new Relic[0])); // debug: R deletes all the prefs
 
             // ---- the fight's stage: spawn points "0".."3", the island (chests land on it), its decor, where the player walks ----
             GameObject spawns = Make("Spawns");
@@ -186,18 +187,16 @@ namespace Play
             Set(pa, "m_FxShield", shield); Set(pa, "m_AnimFxShield", shield.GetComponent<Animator>());
             Set(pa, "m_BuffUiPlayer", new[] { Label("AttackBuffed", canvas, "attack buffed", false).gameObject, Label("Shielded", canvas, "shield up", false).gameObject });
 
-            // The shop panel: four places (potion, weapon, two relics), the selected item's texts, buy, reload (ad), leave.
+            // The shop: four places on its stall (potion, weapon, two relics; world objects, so a relic bought stays active), and its panel:
+            // a button per place (select), the selected item's texts, buy, reload (ad), leave.
             GameObject shopPanel = Make("ShopPanel", canvas, null, false);
             InterfaceShop shopUi = Add<InterfaceShop>(Make("InterfaceShop", canvas), ("m_Panel", shopPanel));
-            GameObject[] places = new GameObject[4];
+            GameObject stall = Make("ShopStall");
+            GameObject[] places = Enumerable.Range(1, 4).Select(i => At(Make("ShopPlace" + i, stall), 20f * i, 200f)).ToArray();
             int selected = 0;
-            for (int i = 0; i < 4; i++)
-            {
-                int n = i;
-                places[i] = Button("Item" + (i + 1), shopPanel, () => { selected = n; shopUi.SwitchObject(n); }).gameObject;
-            }
-            Set(shopUi, "m_PriceTexts", places.Select((p, i) => Label("Price" + (i + 1), p)).ToArray());
-            Set(shopUi, "m_QuantityTexts", places.Select((p, i) => Label("Stock" + (i + 1), p)).ToArray());
+            GameObject[] itemButtons = Enumerable.Range(0, 4).Select(n => Button("Item" + (n + 1), shopPanel, () => { selected = n; shopUi.SwitchObject(n); }).gameObject).ToArray();
+            Set(shopUi, "m_PriceTexts", itemButtons.Select((p, i) => Label("Price" + (i + 1), p)).ToArray());
+            Set(shopUi, "m_QuantityTexts", itemButtons.Select((p, i) => Label("Stock" + (i + 1), p)).ToArray());
             foreach (string field in new[] { "Name", "Description", "Story", "Attack", "Life", "Special" })
                 Set(shopUi, "m_" + field + "Text", Label("Item" + field, shopPanel));
             Set(shopUi, "m_GoldText", Label("ShopGold", shopPanel)); Set(shopUi, "m_DialogueText", Label("ShopDialogue", shopPanel));
@@ -214,19 +213,21 @@ namespace Play
             Set(shop, "m_Positions", places); Set(shop, "m_ShopPanel", shopPanel); Set(shop, "m_UiInterface", shopUi);
             Set(hud, "m_Panels", new[] { fightPanel, shopPanel });
 
-            // The treasure: the gold card ("next" clip → EndGoldCardAnimation), the two relic cards ("valid1"/"valid2" → EndSelectRelicCardAnimation),
+            // The treasure: the gold card ("next" clip → EndGoldCardAnimation, then the card is gone), the two relic cards ("valid1"/"valid2" →
+            // EndSelectRelicCardAnimation, then the cards are gone; the chosen relic's instance is kept outside them),
             // the choice of the next island or the shop.
             GameObject goldCard = Make("GoldCard", canvas, null, false);
-            Animator goldAnimator = Clips(goldCard, ("next", "EndGoldCardAnimation", 0.5f));
-            Add<Anim>(goldCard);
+            Animator goldAnimator = Clips(goldCard, ("next", "EndGoldCardAnimation", 0.5f), ("next", "HideGameObject", 0.5f));
+            Add<Anim>(goldCard, ("m_GameObjectToHide", goldCard));
             Sounds(goldCard, ("next", "Coin"));
             Set(treasure, "m_CanvasGold", goldCard); Set(treasure, "m_GoldAnimator", goldAnimator);
             Set(treasure, "m_GoldText", Label("ChestGold", goldCard));
             Set(treasure, "m_GoldsIcon", new[] { "a few coins", "a purse", "a boss hoard" }.Select(t => Label("GoldIcon", goldCard, t, false).gameObject).ToArray());
             Set(treasure, "m_GoldButton", Make("TakeGold", goldCard).AddComponent<Button>());
             GameObject relicCards = Make("RelicCards", canvas, null, false);
-            Animator relicAnimator = Clips(relicCards, ("valid1", "EndSelectRelicCardAnimation", 0.5f), ("valid2", "EndSelectRelicCardAnimation", 0.5f));
-            Add<Anim>(relicCards);
+            Animator relicAnimator = Clips(relicCards, ("valid1", "EndSelectRelicCardAnimation", 0.5f), ("valid2", "EndSelectRelicCardAnimation", 0.5f),
+                ("valid1", "HideGameObject", 0.5f), ("valid2", "HideGameObject", 0.5f));
+            Add<Anim>(relicCards, ("m_GameObjectToHide", relicCards));
             Sounds(relicCards, ("choice1", "Cardflip"), ("choice2", "Cardflip"), ("valid1", "Newcard"), ("valid2", "Newcard"));
             List<GameObject> glows = new List<GameObject>();
             GameObject[] relicCardObjects = new GameObject[2];
@@ -242,7 +243,7 @@ namespace Play
                 relicCardObjects[k - 1] = card;
             }
             Set(treasure, "m_CanvasRelics", relicCards); Set(treasure, "m_RelicAnimator", relicAnimator); Set(treasure, "m_Cards", relicCardObjects);
-            Set(treasure, "m_RelicParent", Make("RelicHolder", relicCards).transform); Set(treasure, "m_VisualEffectRelic", glows.ToArray());
+            Set(treasure, "m_RelicParent", Make("RelicHolder").transform); Set(treasure, "m_VisualEffectRelic", glows.ToArray());
             GameObject choice = Make("ChoicePanel", canvas, null, false);
             Set(treasure, "m_ChoicePanel", choice); Set(treasure, "m_AnimatorChoice", choice.AddComponent<Animator>());
             Set(treasure, "m_ButtonPannel", new[] { Button("NextIsland", choice, treasure.GoNextIsland), Button("GoShop", choice, treasure.LeaveIslandGoToShop) });
@@ -275,24 +276,30 @@ namespace Play
             Button("CloseStats", statsCard, () => statsCard.SetActive(false));
             Button("Stats", canvas, () => statsCard.SetActive(true));
 
-            // ---- drag and drop: press the sword, drag the aim (MouseMove2D) onto an enemy along the line (LineManager), release ----
-            GameObject line = At(Make("LineCurve", null, null, false), 0f, -60f);
-            line.AddComponent<LineRenderer>();
-            GameObject aim = Make("Aim", line);
-            MouseMove2D mouse = Add<MouseMove2D>(aim, ("cam", cam), ("m_FightCam", fightCam.gameObject));
-            Add<LineManager>(line, ("m_Target", aim.transform));
-            GameObject sword = At(Make("Sword"), 0f, -20f);
+            // ---- drag and drop: press the handle, drag the aim (MouseMove2D) onto an enemy along the line (LineManager), release ----
+            (EnableDragAndDrop, MouseMove2D, GameObject, GameObject) Drag(GameObject handle, float y)
+            {
+                GameObject line = At(Make(handle.name + "Line", null, null, false), 0f, y - 40f);
+                line.AddComponent<LineRenderer>();
+                GameObject aim = Make(handle.name + "Aim", line);
+                MouseMove2D move = Add<MouseMove2D>(aim, ("cam", cam), ("m_FightCam", fightCam.gameObject));
+                Add<LineManager>(line, ("m_Target", aim.transform));
+                At(handle, 0f, y).AddComponent<BoxCollider2D>();
+                EnableDragAndDrop dnd = Add<EnableDragAndDrop>(handle, ("LineCurve", line), ("m_sprite", aim.AddComponent<SpriteRenderer>()),
+                    ("m_Color", new[] { Color.white, Color.green }), ("cam", cam), ("m_FightCam", fightCam.gameObject));
+                return (dnd, move, line, aim);
+            }
+            GameObject sword = Make("Sword");
             sword.AddComponent<Text>().text = "drag onto an enemy";
-            sword.AddComponent<BoxCollider2D>();
-            EnableDragAndDrop drag = Add<EnableDragAndDrop>(sword, ("LineCurve", line), ("m_sprite", aim.AddComponent<SpriteRenderer>()),
-                ("m_Color", new[] { Color.white, Color.green }), ("cam", cam), ("m_FightCam", fightCam.gameObject));
+            EnableDragAndDrop drag = Drag(sword, -20f).Item1;
 
             // ---- tutorials: first-run hints (SimpleTutorial, tap Hint to hide), and the panel GameManager.EnableTutorial opens
             // (UITuto pages; the drag tutorial and its steps) ----
             GameObject hint = At(Make("Hint", canvas), 0f, -100f);
             hint.AddComponent<BoxCollider2D>();
-            Add<SimpleTutorial>(hint, ("m_EnableDragAndDrop", drag), ("m_StepTutorial", new[] { Word("Hint1", hint, WordingId.TutorialDragnDrop, false).gameObject,
-                Word("Hint2", hint, WordingId.TutorialActionPoint, false).gameObject }));
+            GameObject hint2 = Word("Hint2", hint, WordingId.TutorialActionPoint, false).gameObject;
+            SimpleTutorial hints = Add<SimpleTutorial>(hint, ("m_EnableDragAndDrop", drag), ("m_StepTutorial", new[] { Word("Hint1", hint, WordingId.TutorialDragnDrop, false).gameObject, hint2 }));
+            Button("HintOk", hint2, hints.EndTutorial);
             GameObject tuto = Make("TutoPanel", canvas, null, false);
             Set(game, "m_TutoObject", tuto);
             GameObject pages = Make("TutoPages", tuto);
@@ -302,15 +309,20 @@ namespace Play
             Button("TutoNext", tuto, () => uiTuto.NextTrigger(pagesAnimator));
             Button("TutoPrev", tuto, () => uiTuto.PreviousTrigger(pagesAnimator));
             Button("TutoClose", tuto, () => uiTuto.CLose(tuto));
-            GameObject tutoDrag = At(Make("TutoDrag", tuto), 0f, -40f);
-            tutoDrag.AddComponent<BoxCollider2D>();
+            // The drag tutorial is its own handle (its drag enabled by Tutorial when pressed); Tutorial reads the drag's target on release.
+            GameObject tutoDrag = Make("TutoDrag", tuto);
+            Tutorial dragTuto = tutoDrag.AddComponent<Tutorial>();
+            (EnableDragAndDrop tutoDnd, MouseMove2D tutoMove, GameObject tutoLine, GameObject tutoAim) = Drag(tutoDrag, -40f);
+            tutoDnd.enabled = false;
             GameObject hand = Make("Hand", tutoDrag);
             WordingId[] stepWords = { WordingId.TutorialDragnDrop, WordingId.TutorialTurnEnemy, WordingId.TutorialActionPoint, WordingId.Tuto3,
                 WordingId.TutorialActionPointTurn, WordingId.Tuto4 };
-            GameObject[] tutoSteps = stepWords.Select((w, i) => Word("TutoStep" + (i + 1), tutoDrag, w, false).gameObject).ToArray();
-            Tutorial dragTuto = Add<Tutorial>(tutoDrag, ("m_enableDragAndDrop", drag), ("m_enableMouseMove2D", mouse), ("m_handIconAnimator", hand.AddComponent<Animator>()),
-                ("m_handIconSpriteRenderer", hand.AddComponent<SpriteRenderer>()), ("m_EnemyTutorial", Hidden(tutoDrag, "TutoEnemy1", "TutoEnemy2")),
-                ("m_Setp", tutoSteps), ("m_curveLine", line), ("m_LinePoint", aim));
+            GameObject[] tutoSteps = stepWords.Select((w, i) => Word("TutoStep" + (i + 1), tutoDrag, w, i == 0).gameObject).ToArray();
+            foreach ((string field, object value) in new (string, object)[] { ("m_enableDragAndDrop", tutoDnd), ("m_enableMouseMove2D", tutoMove),
+                ("m_handIconAnimator", hand.AddComponent<Animator>()), ("m_handIconSpriteRenderer", hand.AddComponent<SpriteRenderer>()),
+                ("m_EnemyTutorial", new[] { 1, 2 }.Select(i =>
+                    EnemyOn(At(Make("Dummy" + i, tuto, "Enemy"), 20f * i + 20f, -40f), StatID.totem, 15, 0, 9, ("m_noAttack", true)).gameObject).ToArray()), ("m_Setp", tutoSteps), ("m_curveLine", tutoLine), ("m_LinePoint", tutoAim) })
+                Set(dragTuto, field, value);
             UnityEngine.Events.UnityAction[] nextSteps = { dragTuto.StepThree, dragTuto.StepFour, dragTuto.StepFive, dragTuto.StepSix };
             for (int i = 0; i < 4; i++) Button("TutoOk" + (i + 2), tutoSteps[i + 1], nextSteps[i]);
 

@@ -81,10 +81,13 @@ namespace Play
             Button button = go.GetComponent<Button>();
             if (button != null)
             {
-                if (!button.interactable) return name + " is not interactable";
+                if (!button.interactable || !button.enabled) return name + " is not interactable";
                 button.onClick.Invoke();
                 return null;
             }
+            // Unity sends the mouse messages through the object's collider: none while it is disabled.
+            Collider2D collider = go.GetComponent<Collider2D>();
+            if (collider != null && !collider.enabled) return name + " is out of reach";
             EngineHost.SetMouse(go.transform.position, true, false, true);
             go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);

@@ -116,8 +116,8 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            SaveManager.Instance.LoadData();
             LoadRelic();
+            SaveManager.Instance.LoadData();
 
             NextLevel();
         }

@@ -67,8 +67,8 @@ namespace Fight
         [SerializeField]
         protected bool m_Explorer;
 
-        protected List<ACharacter> m_ListBleeds;
-        protected List<ACharacter> m_BleedNextTurns;
+        protected List<ACharacter> m_ListBleeds = new List<ACharacter>();
+        protected List<ACharacter> m_BleedNextTurns = new List<ACharacter>();
 
         public static FightManager Instance;
 
@@ -112,6 +112,7 @@ namespace Fight
             m_BleedNextTurns = new List<ACharacter>();
 
             PAManager.Instance.ResetPa();
+            InterfaceManager.Instance.UpdatePAUI();
             m_FightPanel.SetActive(true);
             m_NumberOfHits = level;
             ResetEnnemy();

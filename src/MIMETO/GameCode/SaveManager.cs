@@ -158,8 +158,8 @@ public class SaveManager : MonoBehaviour
     {
         m_Load = true;
 
-        PlayerData.Instance.Life = PlayerPrefs.GetInt("PLife");
         PlayerData.Instance.MaxLife = PlayerPrefs.GetInt("PMaxLife");
+        PlayerData.Instance.Life = PlayerPrefs.GetInt("PLife");
         PlayerData.Instance.PassiveAttaque = PlayerPrefs.GetInt("PFixedDegat");
         PlayerData.Instance.Inventory.NbPotions = PlayerPrefs.GetInt("Potion");
         GameManager.Instance.CurrentLevel = PlayerPrefs.GetInt("GameLevel") - 1;

@@ -103,7 +103,7 @@ namespace Item
             }
 
             PlayerRelicManager.Instance.Equip(m_Relics[idRelic - 1]);
-            PlayerRelicManager.Instance.ActiveConsommable(m_Relics[idRelic - 1].GetComponent<ARelic>());
+            PlayerRelicManager.Instance.ActiveRelics(Game.Scene.Treasure, Event.LootRelic);
 
             if (m_Relics[idRelic - 1].GetComponent<Relic>().IsUnique)
             {
@@ -357,7 +357,7 @@ namespace Item
                 m_Cards[index].GetComponent<RelicCard>().Relic = relic.GetComponent<GameItem>();
                 relic.GetComponent<Relic>().Id = index;
                 m_Cards[index].GetComponent<RelicCard>().Reset();
-                m_Relics.Add(rel.GetComponent<Relic>());
+                m_Relics.Add(relic.GetComponent<Relic>());
                 index++;
             }
         }
