@@ -142,7 +142,7 @@ namespace Play
             // ---- GameManager (after CarteManager and FightManager) ----
             GameManager game = Add<GameManager>(Make("GameManager"), ("m_FightManager", fight), ("m_ShopManager", shop), ("m_RelicManager", relicManager),
                 ("m_WordingManager", wording), ("m_RelicListManager", Add<RelicListManager>(Make("RelicListManager"))), ("m_Popup", Add<Popup>(Make("Popup"))),
-                ("m_MaxLevel", levels.Count), ("m_Language", Language.EN), ("m_Levels", levels), ("m_WeaponCommon", weapons[0]), ("m_WeaponRare", weapons[1]),
+                ("m_MaxLevel", levels.Count), ("m_Language", Application.systemLanguage == SystemLanguage.French ? Language.FR : Language.EN), ("m_Levels", levels), ("m_WeaponCommon", weapons[0]), ("m_WeaponRare", weapons[1]),
                 ("m_WeaponEpic", weapons[2]), ("m_CurrentWeapon", woodSword), ("m_PlayerItem", new List<GameItem>()), ("m_GameItem", new List<GameItem>()));
 
             // ---- HUD ----

@@ -64,8 +64,11 @@ namespace Game.Tests
             Assert.Equal(shown, Text("RelicList"));
         }
 
-        [Fact]
-        public void TheFirstBossWinsAGemAndACardThenTheNextIslandShowsTheMapsNextStep()
+        // After the boss's chest the map's next step shows, whether the player sails on or goes to the shop.
+        [Theory]
+        [InlineData("NextIsland")]
+        [InlineData("GoShop")]
+        public void TheFirstBossWinsAGemAndACardThenTheNextIslandShowsTheMapsNextStep(string choice)
         {
             using Session s = Saved(3);
             Assert.True(TreasureManager.Instance.Boss);
@@ -75,8 +78,8 @@ namespace Game.Tests
             Assert.NotNull(Host.Find("ZoneAttack"));
             Assert.NotNull(Host.Find("BossChest"));
             Assert.InRange(PlayerData.Instance.PlayerRenderer.position.x, 70f, 80f);
-            s.Do("click BossChest", "wait 2", "click TakeGold", "wait 2", "click Relic1", "click Relic1", "wait 3", "click NextIsland", "wait 5");
-            Assert.Equal(1, CarteManager.instance.GetIndexMap());
+            s.Do("click BossChest", "wait 2", "click TakeGold", "wait 2", "click Relic1", "click Relic1", "wait 3", "click " + choice, "wait 5");
+            Assert.Equal((1, false), (CarteManager.instance.GetIndexMap(), TreasureManager.Instance.Boss));
             Assert.Equal((false, true), (Session.Find<Button>("Isle1").interactable, Session.Find<Button>("Isle2").interactable));
         }
 

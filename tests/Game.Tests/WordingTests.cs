@@ -8,7 +8,7 @@ namespace Game.Tests
     public class WordingTests
     {
         [Fact]
-        public void TheMenuAndTheIntroSpeakTheSystemsLanguage()
+        public void TheMenuTheIntroAndTheGameSpeakTheSystemsLanguage()
         {
             SystemLanguage system = Application.systemLanguage;
             Application.systemLanguage = SystemLanguage.French;
@@ -18,6 +18,8 @@ namespace Game.Tests
                 Assert.Equal("Un roguelike de pirates", Session.Find<Text>("Title").text);
                 s.Do("click Start", "wait 2");
                 Assert.Equal("Il y a longtemps, les pirates régnaient sur les mers.", Session.Find<Text>("Intro1").text);
+                s.Do("wait 13");
+                Assert.Equal(("Map2", "Chasseur de crabes"), (EngineHost.ActiveScene, WordingManager.Instance.GetWord(WordingId.QueteCrabe)));
             }
             finally
             {

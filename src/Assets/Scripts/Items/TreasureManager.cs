@@ -207,6 +207,11 @@ namespace Item
 
         private IEnumerator MoveToShop()
         {
+            if (m_IsBoss)
+            {
+                CarteManager.instance.UnHideMapFn();
+                m_IsBoss = false;
+            }
             SaveManager.Instance.SaveData();
             StatManager.instance.Save(Application.persistentDataPath + "/stats.dat");
             MissionManager.instance.ActiveMissionGen(Event.Enter, Game.Scene.Shop);
