@@ -92,6 +92,10 @@ namespace Game.Tests
             s.Do("click Potion");
             Assert.Equal("+30", Text("Hit"));
             Assert.NotNull(Host.Find("HealFx"));
+            // The gold bar (an event island's gold): its clip plays and the gold shown follows.
+            PlayerData.Instance.Coin += 40;
+            FeedBackManager.Instance.PlayGoldBar();
+            Assert.Equal(("changeValue", PlayerData.Instance.Coin.ToString()), (SceneKit.Get<Animator>(FeedBackManager.Instance, "m_GoldBarAnim").Triggers[^1], Text("Gold")));
         }
 
         [Fact]
