@@ -1,6 +1,5 @@
 // Stand-in for Unity: sound without output. AudioSource records what it played; AudioMixer keeps its exposed values.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,12 +11,11 @@ namespace UnityEngine
         [field: SerializeField] public float volume { get; set; } = 1f;
         [field: SerializeField] public bool loop { get; set; }
         public bool isPlaying { get; private set; }
-        // Every clip played (Play and PlayOneShot), oldest first.
-        public readonly List<AudioClip> Played = new List<AudioClip>();
-        public AudioClip LastPlayed => Played.LastOrDefault();
-        public void Play() { isPlaying = true; Played.Add(clip); }
+        // The last clip played (Play or PlayOneShot).
+        public AudioClip LastPlayed { get; private set; }
+        public void Play() { isPlaying = true; LastPlayed = clip; }
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => Played.Add(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => LastPlayed = clip;
     }
 }
 
@@ -26,7 +24,7 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         // The exposed parameters set so far; one never set reads 0 dB.
-        public readonly Dictionary<string, float> Values = new Dictionary<string, float>();
+        readonly Dictionary<string, float> Values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { Values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { Values.TryGetValue(name, out value); return true; }
     }
