@@ -72,7 +72,7 @@ namespace Game.Tests
         static Session Continued(string relics, params (string key, int value)[] prefs)
         {
             Session s = new Session();
-            foreach ((string key, int value) in prefs.Append(("Continu", 1)).Append(("intro", 1))) PlayerPrefs.SetInt(key, value);
+            Session.Prefs(prefs.Append(("Continu", 1)).Append(("intro", 1)).ToArray());
             if (relics != null) PlayerPrefs.SetString("Relics", relics);
             s.Do("click Start", "wait 3");
             return s;

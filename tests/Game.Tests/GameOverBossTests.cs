@@ -17,9 +17,8 @@ namespace Game.Tests
         internal static Session Saved(int level, string relics = "", int damage = 200, int life = 100, int gold = 100)
         {
             Session s = new Session();
-            foreach ((string key, int value) in new[] { ("intro", 1), ("Continu", 1), ("Tutorial", 1), ("PLife", life), ("PMaxLife", 100),
-                ("PFixedDegat", damage), ("Gold", gold), ("Potion", 2), ("GameLevel", level), ("IndexCarte", level / 4), ("Luck", 2) })
-                PlayerPrefs.SetInt(key, value);
+            Session.Prefs(("intro", 1), ("Continu", 1), ("Tutorial", 1), ("PLife", life), ("PMaxLife", 100),
+                ("PFixedDegat", damage), ("Gold", gold), ("Potion", 2), ("GameLevel", level), ("IndexCarte", level / 4), ("Luck", 2));
             PlayerPrefs.SetString("tuto", "MadeTuto");
             PlayerPrefs.SetString("Relics", relics);
             s.Do("click Start", "wait 3");

@@ -156,8 +156,7 @@ namespace Game.Tests
         public void TheTreasureCardEquipsARelicForItsEvent()
         {
             using Session s = new Session();
-            foreach ((string key, int value) in new[] { ("Continu", 1), ("PLife", 100), ("PMaxLife", 100), ("GameLevel", 2), ("Luck", 8) })
-                PlayerPrefs.SetInt(key, value);
+            Session.Prefs(("Continu", 1), ("PLife", 100), ("PMaxLife", 100), ("GameLevel", 2), ("Luck", 8));
             PlayerPrefs.SetString("Relics", "fleuret");
             s.Load(3);
             s.Do("wait 3");

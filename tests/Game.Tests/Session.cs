@@ -31,6 +31,13 @@ namespace Game.Tests
             EngineHost.Frame();
         }
 
+        // A saved run's prefs, as SaveManager leaves them.
+        public static void Prefs(params (string key, int value)[] prefs)
+        {
+            foreach ((string key, int value) in prefs)
+                PlayerPrefs.SetInt(key, value);
+        }
+
         public string Do(params string[] commands) => string.Join("\n", commands.Select(Host.Execute));
 
         public static T Find<T>(string name) where T : Component => Host.Find(name)?.GetComponent<T>();

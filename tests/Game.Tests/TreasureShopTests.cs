@@ -15,9 +15,8 @@ namespace Game.Tests
         internal static Session Run(int seed, int luck, int gold = 0, int level = 0, int potions = 1, int life = 100)
         {
             Session s = new Session(seed);
-            foreach ((string key, int value) in new[] { ("Continu", 1), ("Tutorial", 1), ("PLife", life), ("PMaxLife", 100), ("GameLevel", level),
-                ("Luck", luck), ("Gold", gold), ("Potion", potions) })
-                PlayerPrefs.SetInt(key, value);
+            Session.Prefs(("Continu", 1), ("Tutorial", 1), ("PLife", life), ("PMaxLife", 100), ("GameLevel", level),
+                ("Luck", luck), ("Gold", gold), ("Potion", potions));
             PlayerPrefs.SetString("tuto", "MadeTuto");
             s.Load(3);
             return s;
