@@ -193,19 +193,14 @@ namespace Play
             InterfaceShop shopUi = Add<InterfaceShop>(Make("InterfaceShop", canvas), ("m_Panel", shopPanel));
             GameObject stall = Make("ShopStall");
             GameObject[] places = Enumerable.Range(1, 4).Select(i => At(Make("ShopPlace" + i, stall), 20f * i, 200f)).ToArray();
-            int selected = 0;
-            GameObject[] itemButtons = Enumerable.Range(0, 4).Select(n => Button("Item" + (n + 1), shopPanel, () => { selected = n; shopUi.SwitchObject(n); }).gameObject).ToArray();
+            GameObject[] itemButtons = Enumerable.Range(0, 4).Select(n => Button("Item" + (n + 1), shopPanel, () => shopUi.SwitchObject(n)).gameObject).ToArray();
             Set(shopUi, "m_PriceTexts", itemButtons.Select((p, i) => Label("Price" + (i + 1), p)).ToArray());
             Set(shopUi, "m_QuantityTexts", itemButtons.Select((p, i) => Label("Stock" + (i + 1), p)).ToArray());
             foreach (string field in new[] { "Name", "Description", "Story", "Attack", "Life", "Special" })
                 Set(shopUi, "m_" + field + "Text", Label("Item" + field, shopPanel));
             Set(shopUi, "m_GoldText", Label("ShopGold", shopPanel)); Set(shopUi, "m_DialogueText", Label("ShopDialogue", shopPanel));
             Set(shopUi, "m_LuckText", Label("ShopLuck", shopPanel));
-            Button("Buy", shopPanel, () =>
-            {
-                places[selected].transform.Cast<Transform>().Select(t => t.GetComponent<GameItem>()).LastOrDefault(g => g != null)?.Buy();
-                shopUi.SetUIText();
-            });
+            Button("Buy", shopPanel, shopUi.Buy);
             Add<CloseShop>(Make("LeaveShop", shopPanel).AddComponent<Button>().gameObject, ("m_ShopPanel", shopPanel));
             GameObject reload = Make("ReloadShop", shopPanel);
             reload.AddComponent<Text>().text = "watch an ad for new items";

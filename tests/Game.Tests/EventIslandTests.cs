@@ -27,6 +27,7 @@ namespace Game.Tests
             using Session s = Island(3);
             EventIsland island = Session.The<EventIsland>();
             int chests = SceneKit.Get<int>(island, "m_NumberChest");
+            Assert.Equal(chests, EngineHost.SceneObjects().Count(g => g.activeInHierarchy && g.GetComponent<TreasurIslandEvent>() != null));
             for (int i = 1; i <= chests; i++)
             {
                 int coin = PlayerData.Instance.Coin;

@@ -291,6 +291,14 @@ namespace Game.Tests
             Hit(20, lost[0]);
             Hit(20, lost[1]);
             Assert.Equal(0, lost[2]);
+
+            // Refused with fewer than three gems: the next tap hits the tapped enemy alone.
+            Drag(s, e[2]);
+            s.Do("click ZoneAttack");
+            Assert.Equal((1, 1), (PA, Lit));
+            int[] before = e.Select(x => x.Life).ToArray();
+            Tap(s, e[1]);
+            Assert.Equal((0, 0), (before[0] - e[0].Life, before[2] - e[2].Life));
         }
 
         // ---- J12 enemy turns ----
@@ -493,28 +501,17 @@ namespace Game.Tests
         // ---- the gems on the HUD (InterfaceManager) ----
 
         [Fact]
-        public void TheGemsFollowTheActionPointsAndTheirMaximum()
+        public void AnEventIslandAfterAFightPutsOutTheGemsLeftLit()
         {
             using Session s = Island("Crab+Crab");
-            InterfaceManager hud = InterfaceManager.Instance;
-            int LitNow() { s.Do("wait 0"); return Lit; }
-
-            // Lit one by one up to the maximum; put out by the number spent, down to none.
-            for (int i = 0; i < 3; i++) hud.IncreasePaUi();
-            hud.DecreasePaUi(1);
-            Assert.Equal(1, LitNow());
-            hud.DecreasePaUi(3);
-            hud.IncreasePaUi();
-            Assert.Equal(1, LitNow());
-
-            // Re-synced from PAManager: its slots and its points.
-            Assert.Null(Host.Find("GemSlot3"));
-            PAManager.Instance.WinGem();
-            PAManager.Instance.WinGem();
-            PAManager.Instance.GetActionPoint = 3;
-            hud.UpdatePAUI();
-            Assert.Equal(3, LitNow());
-            Assert.Equal(new[] { true, false }, new[] { 4, 5 }.Select(i => Host.Find("GemSlot" + i) != null));
+            GameObject island = Levels.SelectMany(l => l.m_EnnemyGroup).Select(g => g.item).First(g => g.GetComponent<EventIsland>());
+            Levels[1].m_EnnemyGroup = new List<GenericLootDropItemGameObject> { Loot(island, 1f) };
+            foreach (EnnemyClass e in Enemies) e.Life = 1;
+            MissionTests.Fight(s);
+            Assert.Equal(2, Lit);
+            s.Do("click Chest", "wait 1", "click TakeGold", "wait 1", "click NextIsland", "wait 4");
+            Assert.NotNull(Session.The<EventIsland>());
+            Assert.Equal((0, 0), (PA, Lit));
         }
 
         // ---- the rules ----

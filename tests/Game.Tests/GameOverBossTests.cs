@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.True(TreasureManager.Instance.Boss);
             Assert.Equal("song3", SceneKit.Get<AudioSource[]>(AudioManager.instance, "m_song")[0].clip.name);
             s.Do("drag Sword KingCrab", "wait 4");
-            Assert.Equal(3, PAManager.Instance.MaxPa);
+            Assert.Equal((3, true), (PAManager.Instance.MaxPa, Host.Find("GemSlot3") != null));
             Assert.NotNull(Host.Find("ZoneAttack"));
             Assert.NotNull(Host.Find("BossChest"));
             Assert.InRange(PlayerData.Instance.PlayerRenderer.position.x, 70f, 80f);

@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.NotNull(Host.Find("Hint2"));
             int gems = PAManager.Instance.GetActionPoint;
             s.Do("click TutoOk3", "click TutoOk4", "click TutoOk5");
-            Assert.Equal(gems + 2, PAManager.Instance.GetActionPoint);
+            Assert.Equal((gems + 2, PAManager.Instance.MaxPa), (PAManager.Instance.GetActionPoint, Enumerable.Range(1, 5).Count(i => Host.Find("Gem" + i) != null)));
             Assert.NotNull(Host.Find("TutoStep6"));
             s.Do("click TutoClose");
             Assert.Equal((1, true), (PlayerPrefs.GetInt("Tutorial"), crab.enabled));

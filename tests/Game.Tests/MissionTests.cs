@@ -104,6 +104,7 @@ namespace Game.Tests
             Assert.False(Saved(s)[0].Succes);
             Assert.Null(Host.Find("Done1"));
             Assert.Equal(WordingManager.Instance.GetWord(Slot(0).Description), Text("Mission1"));
+            Assert.Equal(Session.Find<Image>("Bar2").color, SceneKit.Get<Image>(Session.Find<QuestUI>("Quest1"), "m_Bar").color);
 
             s.Do("click Play", "wait 3");
             Assert.Equal("Map2", EngineHost.ActiveScene);

@@ -134,9 +134,17 @@ namespace Game.Tests
                 s.Do("click Potion");
                 return turns.SequenceEqual(FightManager.Instance.Ennemy.Select(e => e.CurrentTurn));
             }, true),
-            // The opened chest heals 10 %; and gives half the last gain again.
+            // The opened chest heals 10 %; and gives half the chest's gold again.
             Case(ItemName.BlackbeardRugRelic, s => { P.ForceChest = true; MissionTests.Fight(s); P.Life = 50; s.Do("click Chest", "wait 3"); return P.Life; }, 60),
-            Case(ItemName.GoldRelic, s => { P.ForceChest = true; MissionTests.Fight(s); P.Coin = 40; s.Do("click Chest", "wait 3"); return P.Coin; }, 60),
+            Case(ItemName.GoldRelic, s =>
+            {
+                P.ForceChest = true;
+                MissionTests.Fight(s);
+                P.Coin = 100;
+                s.Do("click Chest", "wait 3", "click TakeGold", "wait 1");
+                int gold = SceneKit.Get<int>(TreasureManager.Instance, "m_Golds");
+                return P.Coin == 100 + gold + gold / 2;
+            }, true),
             // In the shop: prices 20 % lower (the potion is 25); full life.
             Case(ItemName.TradeRelic, s => { GameManager.Instance.ActiveShop(); s.Do("wait 1"); return Session.Find<GameItem>("PotionItem").Price; }, 20),
             Case(ItemName.cleShop, s => { P.Life = 50; GameManager.Instance.ActiveShop(); s.Do("wait 1"); return P.Life; }, 100),

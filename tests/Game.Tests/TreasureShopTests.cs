@@ -95,6 +95,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheNextLaunchContinuesWithTheLuckShownAfterTheShopAndAWeaponBoughtBeforeARelic()
+        {
+            using Session s = Run(3, 8, 1000);
+            FightAndLoot(s);
+            s.Do("click GoShop", "wait 3", "click Item2", "click Buy", "click Item3", "click Buy", "click LeaveShop", "wait 3");
+            string luck = Session.Find<Text>("Luck").text;
+            ItemName weapon = PlayerData.Instance.Inventory.Weapon.GetComponent<GameItem>().ItemId;
+            Assert.NotEqual(ItemName.woodsword1, weapon);
+            s.Restart(3);
+            s.Load(3);
+            Assert.Equal(luck, Session.Find<Text>("Luck").text);
+            Assert.Equal(weapon, PlayerData.Instance.Inventory.Weapon.GetComponent<GameItem>().ItemId);
+        }
+
+        [Fact]
         public void ChestRelicAndBossChestChancesAndGoldFollowTheLuck()
         {
             using Session s = Run(1, 0);

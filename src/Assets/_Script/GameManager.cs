@@ -301,6 +301,7 @@ public class GameManager : MonoBehaviour
             InterfaceManager.Instance.ChangeInterface((int)MapPhases.STATE_FIGHT);
             CameraManager.Instance.ActiveFightCam();
             PAManager.Instance.ResetPa();
+            InterfaceManager.Instance.UpdatePAUI();
             EventManager.Instance.StartEventIsland(go.GetComponent<EventIsland>().IndexEvent);
             return;
         }
@@ -325,9 +326,11 @@ public class GameManager : MonoBehaviour
 
         if (go.GetComponent<EventIsland>() != null)
         {
+            InterfaceManager.Instance.UpdateUILevelFight();
             InterfaceManager.Instance.ChangeInterface((int)MapPhases.STATE_FIGHT);
             CameraManager.Instance.ActiveFightCam();
             PAManager.Instance.ResetPa();
+            InterfaceManager.Instance.UpdatePAUI();
             EventManager.Instance.StartEventIsland(go.GetComponent<EventIsland>().IndexEvent);
             return;
         }

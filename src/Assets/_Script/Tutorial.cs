@@ -90,6 +90,7 @@ public class Tutorial : MonoBehaviour
         m_Setp[2].SetActive(false);
         m_Setp[3].SetActive(true);
         ActionPoint.PAManager.Instance.InCreasePa(2);
+        Interface.InterfaceManager.Instance.UpdatePAUI();
     }
 
     public void StepFive()

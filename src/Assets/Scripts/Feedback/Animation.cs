@@ -86,6 +86,7 @@ namespace FeedBack.Animation
         public void EndBoss1()
         {
             ActionPoint.PAManager.Instance.WinGem();
+            Interface.InterfaceManager.Instance.UpdatePAUI();
 
             FightManager.Instance.EndBoss();
             Interface.InterfaceManager.Instance.ActiveCarte(0);

@@ -20,6 +20,7 @@ public class InterfaceShop : MonoBehaviour
     [SerializeField] protected Text m_DialogueText; // shopkeeper's dialogue
     [SerializeField] protected Text m_LuckText;
     protected List<GameItem> m_Items = new List<GameItem>();
+    protected GameItem m_Selected;
 
     public static InterfaceShop Instance;
 
@@ -51,12 +52,20 @@ public class InterfaceShop : MonoBehaviour
     public void SwitchObject(int i)
     {
         GameItem item = m_Items[i];
+        m_Selected = item;
         m_NameText.text = item.NameItem;
         m_DescriptionText.text = item.Description;
         m_StoryText.text = item.Story;
         m_AttackText.text = item.Attack;
         m_LifeText.text = item.Life;
         m_SpecialText.text = item.Special;
+    }
+
+    // The shop's Buy button: buys the selected item, then refreshes the shop's texts
+    public void Buy()
+    {
+        m_Selected.Buy();
+        SetUIText();
     }
 
     public void SetUIText()
@@ -83,5 +92,6 @@ public class InterfaceShop : MonoBehaviour
         ClearListItem();
         m_Panel.SetActive(false);
         GameManager.Instance.StartLevel();
+        SaveManager.Instance.SaveData(); // StartLevel resets the luck: the save holds it
     }
 }

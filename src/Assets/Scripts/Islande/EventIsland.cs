@@ -147,7 +147,7 @@ public class EventIsland : MonoBehaviour
 
         Vector3 orginalpos = m_ChestSpawn.transform.position;
 
-        for (int i = 0; i <= chestRd; i++)
+        for (int i = 0; i < chestRd; i++)
         {
             int rd = Random.Range(0, m_Chest.Length);
 

@@ -134,6 +134,7 @@ namespace Item
         protected void ConfirmGoldAction()
         {
             PlayerData.Instance.Coin += m_Golds;
+            PlayerRelicManager.Instance.ActiveRelics(Game.Scene.Treasure, Event.GoldReceive);
             m_GoldAnimator.SetTrigger("next");
         }
 

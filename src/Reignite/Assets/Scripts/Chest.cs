@@ -43,7 +43,6 @@ namespace Chest
         {
             Player.PlayerRelicManager.Instance.ActiveRelics(Game.Scene.Fight, Game.GameEvent.LootItem);
             Item.TreasureManager.Instance.Loot(GameManager.Instance.CurrentLevel);
-            Player.PlayerRelicManager.Instance.ActiveRelics(Game.Scene.Treasure, Game.GameEvent.GoldReceive);
             Interface.InterfaceManager.Instance.UpdateInterface();
         }
     }

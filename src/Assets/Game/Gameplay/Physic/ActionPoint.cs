@@ -132,6 +132,8 @@ namespace ActionPoint
         /// </summary>
         public void AttackZone()
         {
+            if (m_PA - 3 < 0)
+                return;
             float[] powerupshake = new float[3] { 0.3f, 2.0f, 0.5f };
             m_buff = true;
 

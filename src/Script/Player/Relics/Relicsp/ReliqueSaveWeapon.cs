@@ -8,6 +8,7 @@ namespace Player
         public override void Active(PlayerData player)
         {
             CheckSingleUse();
+            if (GameManager.Instance.CurrentWeapon == GetComponent<GameItem>()) return;
 
             Inventory.Instance.SwitchWeapon(GetComponent<GameItem>());
             if (GameManager.Instance.CurrentWeapon.ItemId != Game.ItemName.woodsword1)

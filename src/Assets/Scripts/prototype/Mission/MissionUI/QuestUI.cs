@@ -22,6 +22,7 @@ public class QuestUI : MonoBehaviour {
 
     [SerializeField]
     private int m_id;
+    private Color? m_BarColor; // the bar's first colour, given back after a done mission's green
 
     // Use this for initialization
     void Start () {
@@ -38,6 +39,8 @@ public class QuestUI : MonoBehaviour {
         m_BtnReward.SetActive(false);
         m_CompteurValue.gameObject.SetActive(false);
         m_Bar.gameObject.SetActive(false);
+        m_BarColor = m_BarColor ?? m_Bar.color;
+        m_Bar.color = m_BarColor.Value;
         m_IsComplete.SetActive(false);
     }
 
