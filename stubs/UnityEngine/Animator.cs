@@ -23,11 +23,10 @@ namespace UnityEngine
         public void Play(string stateName) { Triggers.Add(stateName); Fire(stateName); }
         public void SetBool(string name, bool value)
         {
-            bool was = GetBool(name);
+            bool was = m_Bools.TryGetValue(name, out var b) && b;
             m_Bools[name] = value;
             if (value && !was) Fire(name);
         }
-        public bool GetBool(string name) => m_Bools.TryGetValue(name, out var b) && b;
 
         // Back to the default state: parameters cleared, pending events dropped.
         public void Rebind()

@@ -9,12 +9,10 @@ namespace UnityEngine
     {
         [field: SerializeField] public AudioClip clip { get; set; }
         [field: SerializeField] public float volume { get; set; } = 1f;
-        [field: SerializeField] public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
         // The last clip played (Play or PlayOneShot).
         public AudioClip LastPlayed { get; private set; }
-        public void Play() { isPlaying = true; LastPlayed = clip; }
-        public void Stop() => isPlaying = false;
+        public void Play() => LastPlayed = clip;
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => LastPlayed = clip;
     }
 }

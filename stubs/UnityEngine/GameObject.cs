@@ -122,6 +122,7 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) => position += rotation * translation;
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
+        // No job reads a rotation: LookAt leaves it as it is.
+        public void LookAt(Vector3 worldPosition) { }
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
     }
 
     public enum SystemLanguage { English = 10, French = 14 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable }
 
     public static class Application
     {
@@ -35,7 +35,7 @@ namespace UnityEngine
         // The system's language: French when the user interface's culture is (LANG=fr_FR...), else English; tests may set it.
         public static SystemLanguage systemLanguage { get; set; } = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? SystemLanguage.French : SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
-        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
+        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadSceneAsync(index);
     }
 
     // Kept in PlayerPrefs.json under Application.persistentDataPath, written on every change.
@@ -118,10 +118,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
-    public class Collider2D : Behaviour
-    {
-        [field: SerializeField] public Vector2 offset { get; set; }
-    }
+    public class Collider2D : Behaviour { }
 
     public class BoxCollider2D : Collider2D
     {
@@ -143,7 +140,7 @@ namespace UnityEngine
             foreach (var go in Engine.Live().Where(g => g.activeInHierarchy).ToList())
                 foreach (var box in go.GetComponents<BoxCollider2D>())
                 {
-                    Vector2 c = (Vector2)go.transform.position + box.offset;
+                    Vector2 c = go.transform.position;
                     if (box.enabled && Math.Abs(origin.x - c.x) <= box.size.x / 2 && Math.Abs(origin.y - c.y) <= box.size.y / 2)
                         return new RaycastHit2D { collider = box };
                 }

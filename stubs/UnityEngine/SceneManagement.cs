@@ -29,9 +29,6 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static Scene active = new Scene { name = "", buildIndex = -1 };
 
-        public static Scene GetActiveScene() => active;
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
-        public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName) =>
             LoadSceneAsync(scenes.Where(s => s.Value.name == sceneName).Select(s => s.Key).DefaultIfEmpty(-1).First(), sceneName);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, "#" + sceneBuildIndex);

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         // Each listener's exception is logged and the others still run.
         public void Invoke()
         {
@@ -42,7 +41,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [field: SerializeField] public Sprite sprite { get; set; }
         [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 
@@ -63,7 +61,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [field: SerializeField] public Sprite sprite { get; set; }
         [field: SerializeField] public float fillAmount { get; set; } = 1f;
     }
 
