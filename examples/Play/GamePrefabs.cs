@@ -33,23 +33,6 @@ namespace Play
             return t;
         }
 
-        // A label filled from the wording (TextTranslate).
-        public static Text Word(string name, GameObject parent, WordingId id, bool active = true)
-        {
-            Text t = Label(name, parent, "", active);
-            Add<TextTranslate>(t.gameObject, ("m_Id", id));
-            return t;
-        }
-
-        // The object's animator, whose clips (triggers) end with events calling methods on its GameObject.
-        public static Animator Clips(GameObject go, params (string trigger, string method, float delay)[] events)
-        {
-            Animator animator = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
-            foreach ((string trigger, string method, float delay) in events)
-                animator.AddEvent(trigger, method, delay);
-            return animator;
-        }
-
         // Sounds (PlayerAudio) played by events of the object's clips; each clip slot holds one named clip.
         public static PlayerAudio Sounds(GameObject go, params (string trigger, string method)[] events)
         {
@@ -62,14 +45,6 @@ namespace Play
             }
             Clips(go, events.Select(e => (e.trigger, e.method, 0.1f)).ToArray());
             return audio;
-        }
-
-        static bool Has(object target, string field)
-        {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null)
-                    return true;
-            return false;
         }
 
         // ---- enemies ----
@@ -103,7 +78,7 @@ namespace Play
             SkillManager skills = Add<SkillManager>(go, ("m_Character", go));
             Add<Anim>(go, ("m_Enemi", enemy));
             foreach ((string field, object value) in extra)
-                Set(Has(skills, field) ? skills : enemy, field, value);
+                Set(Field(skills, field) != null ? skills : enemy, field, value);
             // (a clip event named "Attack" would call EnnemyClass.Attack: enemies' strike sound is only the Tiki's)
             Sounds(go, ("attack", stat == StatID.tiki ? "TikiBossAttack" : "Hitted"), ("touched", "Hitted"),
                 ("dead", stat == StatID.crabe || stat == StatID.roiCrabe ? "Crabdeath" : "HumanDeath"));

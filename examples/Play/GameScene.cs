@@ -11,7 +11,6 @@ using Interfaces.Inventory;
 using Item;
 using Player;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using VideoCamera;
 using static Play.GamePrefabs;
@@ -67,7 +66,7 @@ namespace Play
             WordingManager wording = Add<WordingManager>(Make("WordingManager"));
             AudioClip[] Tracks(string name, int n) => Enumerable.Range(0, n).Select(i => new AudioClip { name = name + i }).ToArray();
             GameObject audioObject = Make("AudioManager");
-            Add<AudioManager>(audioObject, ("m_AudioFx", Tracks("fx", 3)), ("m_AudioSource", audioObject.AddComponent<AudioSource>()), ("m_audioMix", new AudioMixer()),
+            Add<AudioManager>(audioObject, ("m_AudioFx", Tracks("fx", 3)), ("m_AudioSource", audioObject.AddComponent<AudioSource>()), ("m_audioMix", Host.Mixer),
                 ("m_song", new[] { Make("Song", audioObject).AddComponent<AudioSource>() }), ("m_audioBetweenLevels", Tracks("song", 4)));
             Ad.AdManager ads = Add<Ad.AdManager>(Make("AdManager"));
             Add<StatManager>(Make("StatManager"));
@@ -81,6 +80,11 @@ namespace Play
             GameObject timer = Make("Timer");
             Add<Timer>(timer, ("m_Text", Label("TimeLeft", timer, "", false)));
             PAManager pa = Add<PAManager>(Make("PAManager"));
+            // A boss's death clip ends its map step as a saved run rebuilds it (SaveManager.LoadMap): the step's fight song, and the Tiki's gem
+            // (the King Crab's and the Kraken's come with Animation.EndBoss1/EndBoss2).
+            foreach ((EnnemyClass boss, int song) in new[] { (bestiary.KingCrab, 0), (bestiary.Tiki, 1), (bestiary.Kraken, 2) })
+                boss.GetComponent<Animator>().AddEvent("dead", "SwitchFightSong", 0.5f, audioObject, song);
+            bestiary.Tiki.GetComponent<Animator>().AddEvent("dead", "WinGem", 0.5f, pa.gameObject);
             FeedBackManager feedback = Add<FeedBackManager>(Make("FeedBackManager"));
             PoolBattleFloatingText battleText = Add<PoolBattleFloatingText>(Make("BattleText"), ("m_Duration", 1f));
             Set(battleText, "m_Texts", Enumerable.Range(0, 6).Select(i => Label("Hit", battleText.gameObject, "", false)).ToArray());

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 
 namespace Play
@@ -10,9 +11,13 @@ namespace Play
     // Unity's part: registers the scenes, runs frames, delivers clicks, drags and keys, prints the screen.
     public class Host
     {
+        // The one mixer asset both the menu and the game use.
+        public static AudioMixer Mixer { get; private set; }
+
         public Host(string dataDir, int seed)
         {
             EngineHost.Reset(dataDir, seed);
+            Mixer = new AudioMixer { name = "Mixer" };
             EngineHost.RegisterScene(0, "Menu", MenuScenes.BuildMenu);
             EngineHost.RegisterScene(1, "Intro", MenuScenes.BuildIntro);
             EngineHost.RegisterScene(2, "MenuMissions", MenuScenes.BuildMissions);

@@ -6,7 +6,6 @@ using Item;
 using Menu;
 using Player;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using static Play.SceneKit;
 using Anim = FeedBack.Animation.Animation;
@@ -16,22 +15,6 @@ namespace Play
     // The menu scenes as the Unity scenes hold them: placeholders, serialized fields, buttons and clips' events.
     public static class MenuScenes
     {
-        // A label filled from the wording (TextTranslate).
-        static Text Word(string name, GameObject parent, WordingId id)
-        {
-            Text text = Text(name, parent);
-            Add<TextTranslate>(text.gameObject, ("m_Id", id));
-            return text;
-        }
-
-        // An animator whose clip (trigger) ends with an event calling method on its GameObject.
-        static Animator Clip(GameObject go, string trigger, string method, float length)
-        {
-            Animator animator = go.AddComponent<Animator>();
-            animator.AddEvent(trigger, method, length);
-            return animator;
-        }
-
         // A menu toggle (Switch): its on and off images are buttons (NAMEOn shown when on, NAMEOff when off);
         // clicking the shown one flips the setting and shows the other.
         static Switch Toggle(string name, GameObject parent, MainMenu menu, UnityEngine.Events.UnityAction flip)
@@ -55,7 +38,9 @@ namespace Play
             MainMenu menu = canvas.AddComponent<MainMenu>();
             Word("Title", canvas, WordingId.Game);
             Button("Start", canvas, menu.StartGame);
-            Button("Options", canvas, () => { menu.ActiveOptions(); menu.EnableGameObject(options); });
+            // Options and Close toggle the panel (MainMenu.m_IsOption): it shows while the options are on.
+            UnityEngine.Events.UnityAction toggleOptions = () => { menu.ActiveOptions(); options.SetActive(Get<bool>(menu, "m_IsOption")); };
+            Button("Options", canvas, toggleOptions);
             Word("OptionsText", options, WordingId.opt1);
             Word("MusicText", options, WordingId.opt2);
             Switch music = Toggle("Music", options, menu, menu.ActivateSound);
@@ -65,21 +50,21 @@ namespace Play
             Button("Reset", options, () => { menu.PlayAnimConfirm("on"); menu.EnableGameObject(confirm); });
             Word("ReviewIntroText", options, WordingId.opt5);
             Button("ReviewIntro", options, menu.ReviewIntro);
-            Button("Close", options, () => { menu.ActiveOptions(); menu.DisableGameObject(options); });
+            Button("Close", options, toggleOptions);
             // "Are you sure?": Yes resets the save (prefs and Mission.dat), No keeps it.
             Word("ConfirmText", confirm, WordingId.opt6);
             foreach (Button button in new[] { Button("Yes", confirm, menu.ResetSave), Button("No", confirm, () => { }) })
                 button.onClick.AddListener(() => { menu.PlayAnimConfirm("off"); menu.DisableGameObject(confirm); });
             // The loading clip ends by loading the next scene (Intro, MenuMissions or Map2).
             GameObject loading = Make("Loading", canvas);
-            Clip(loading, "loading", "LoadingMainScene", 1f);
+            Clips(loading, ("loading", "LoadingMainScene", 1f));
             Add<Anim>(loading);
             Set(menu, "m_OptionAnimator", options.AddComponent<Animator>());
             Set(menu, "m_LoadingAnimator", loading.GetComponent<Animator>());
             Set(menu, "m_AnimatorConfirm", confirm.AddComponent<Animator>());
             Set(menu, "m_SoundSwitch", music);
             Set(menu, "m_SoundFxSwitch", effects);
-            Set(menu, "m_audioMix", new AudioMixer { name = "Mixer" });
+            Set(menu, "m_audioMix", Host.Mixer);
         }
 
         // The intro's clip plays when the scene opens and its last event loads the game (SceneLoader to index 3).
@@ -90,7 +75,7 @@ namespace Play
             for (int i = 0; i < 6; i++) Word("Intro" + (i + 1), intro, WordingId.Intro1 + i);
             Add<Anim>(intro);
             Add<SceneLoader>(intro, ("indexScene", 3));
-            Clip(intro, "intro", "LoadingMap2", 12f).Play("intro");
+            Clips(intro, ("intro", "LoadingMap2", 12f)).Play("intro");
         }
 
         // The end: the outro texts, then the win clip's last event goes back to the menu.
@@ -100,7 +85,7 @@ namespace Play
             GameObject win = Make("WinAnim");
             for (int i = 0; i < 6; i++) Word("Outro" + (i + 1), win, WordingId.Outro1 + i);
             Add<PlayerAudio>(win).sourceAudio = win.AddComponent<AudioSource>();
-            Clip(win, "win", "LoadMenu", 10f).Play("win");
+            Clips(win, ("win", "LoadMenu", 10f)).Play("win");
         }
 
         public static void BuildMissions()

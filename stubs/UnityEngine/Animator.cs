@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        [Serializable] class AnimEvent { public string trigger, method; public float delay; }
+        [Serializable] class AnimEvent { public string trigger, method; public float delay; public GameObject receiver; public int? value; }
         [SerializeField] List<AnimEvent> m_Events = new List<AnimEvent>();
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
@@ -14,9 +14,9 @@ namespace UnityEngine
         public readonly List<string> Triggers = new List<string>();
 
         // After SetTrigger(trigger), SetBool(trigger, true) (from false) or Play(trigger), once `delay` seconds of game time
-        // have passed, the animator's GameObject gets SendMessage(method) if it is still there and active.
-        public void AddEvent(string trigger, string method, float delay = 0f) =>
-            m_Events.Add(new AnimEvent { trigger = trigger, method = method, delay = delay });
+        // have passed, the animator's GameObject (or the receiver the host names) gets SendMessage(method[, value]) if the animator's is still there and active.
+        public void AddEvent(string trigger, string method, float delay = 0f, GameObject receiver = null, int? value = null) =>
+            m_Events.Add(new AnimEvent { trigger = trigger, method = method, delay = delay, receiver = receiver, value = value });
 
         public void SetTrigger(string name) { Triggers.Add(name); Fire(name); }
         public void ResetTrigger(string name) { }
@@ -40,8 +40,8 @@ namespace UnityEngine
             foreach (var e in m_Events)
                 if (e.trigger == name)
                 {
-                    string method = e.method;
-                    Engine.timers.Add(new Engine.Timer(Time.time + e.delay, this, () => { if (gameObject.activeInHierarchy) gameObject.SendMessage(method); }));
+                    AnimEvent ev = e;
+                    Engine.timers.Add(new Engine.Timer(Time.time + e.delay, this, () => { if (gameObject.activeInHierarchy) (ev.receiver ?? gameObject).SendMessage(ev.method, ev.value); }));
                 }
         }
     }

@@ -82,6 +82,21 @@ namespace Game.Tests
             Assert.Equal((false, true), (Session.Find<Button>("Isle1").interactable, Session.Find<Button>("Isle2").interactable));
         }
 
+        // The Tiki stays on its island and the run sails on: its gem and the next step's song, as a Continue of the save rebuilds them.
+        [Fact]
+        public void AfterTheTikiLivePlayAndAContinueHaveTheSameGemsAndSong()
+        {
+            using Session s = Saved(7);
+            for (int i = 0; i < 4 && Host.Find("Tiki") != null; i++) s.Do("drag Sword Tiki", "wait 3");
+            s.Do("wait 5");
+            (int, string) Step() => (PAManager.Instance.MaxPa, SceneKit.Get<AudioSource[]>(AudioManager.instance, "m_song")[0].clip.name);
+            Assert.Equal((2, 8), (PlayerPrefs.GetInt("IndexCarte"), PlayerPrefs.GetInt("GameLevel")));
+            Assert.Equal((4, "song1"), Step());
+            s.Restart();
+            s.Do("click Start", "wait 3");
+            Assert.Equal((4, "song1"), Step());
+        }
+
         [Fact]
         public void TheKrakenTakesBlowsOnlyOnceBothTentaclesAreDead()
         {

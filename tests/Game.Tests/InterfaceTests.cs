@@ -75,7 +75,7 @@ namespace Game.Tests
             s.Do("wait 5");
             Assert.Equal(new[] { "fadeIn", "fadeOut" }, fade.Triggers);
             Assert.InRange(Volume("map"), -80f, -79f);
-            Assert.InRange(Volume("fight"), -5f, -4.8f);
+            Assert.InRange(Volume("fight"), -5.2f, -4.8f); // from the menu's -11 (one mixer) to about -5
             Assert.Equal((1, 0), (Session.Find<CinemachineVirtualCamera>("FightVCam").Priority, Session.Find<CinemachineVirtualCamera>("ShopVCam").Priority));
 
             CinemachineBasicMultiChannelPerlin noise = Session.Find<CinemachineVirtualCamera>("DefaultCam").GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();

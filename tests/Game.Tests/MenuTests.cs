@@ -39,7 +39,9 @@ namespace Game.Tests
             s.Do("click MusicOff", "click Close");
             Assert.Equal((-11f, -11f), (Volume("fight"), Volume("map")));
             Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
-            Assert.Equal(new[] { "on", "off" }, SceneKit.Get<Animator>(menu, "m_OptionAnimator").Triggers);
+            s.Do("click Options", "click Options");
+            Assert.Equal(new[] { "on", "off", "on", "off" }, SceneKit.Get<Animator>(menu, "m_OptionAnimator").Triggers);
+            Assert.Null(Host.Find("OptionPanel"));
 
             s.Restart();
             s.Do("click Options");
@@ -47,6 +49,12 @@ namespace Game.Tests
             Assert.NotNull(Host.Find("EffectsOff"));
             Assert.Null(Host.Find("EffectsOn"));
             Assert.Equal(-80f, Volume("fx"));
+
+            // The game plays through the same mixer: its effects stay off.
+            PlayerPrefs.SetInt("intro", 1);
+            s.Do("click Start", "wait 2", "click Play", "wait 3");
+            SceneKit.Get<AudioMixer>(AudioManager.instance, "m_audioMix").GetFloat("fx", out float fx);
+            Assert.Equal(-80f, fx);
         }
 
         [Fact]

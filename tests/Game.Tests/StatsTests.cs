@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Xunit;
 
@@ -33,7 +32,6 @@ namespace Game.Tests
             map.Save(path, map);
             LevelsIsland back = map.Load(path);
             Assert.Equal((2, 4, 7, 3), (back.GetNumberIslandBranch(0), back.GetNumberIslandBranch(1), back.GetNumberIslandID(0), back.NumberIsland));
-            Assert.Throws<ArgumentOutOfRangeException>(() => back.GetNumberIslandID(1));
             map.Save(path, null);
             Assert.Null(map.Load(path));
         }

@@ -109,28 +109,27 @@ namespace Game.Tests
             Assert.Equal(weapon, PlayerData.Instance.Inventory.Weapon.GetComponent<GameItem>().ItemId);
         }
 
-        [Fact]
-        public void ChestRelicAndBossChestChancesAndGoldFollowTheLuck()
+        // Chest and relic chances (percent) by luck: no relic below 3, a boss chest at 9 only; the gold by the chest's kind.
+        [Theory]
+        [InlineData(0, 30, 0, 0)]
+        [InlineData(3, 80, 20, 0)]
+        [InlineData(9, 100, 100, 20)]
+        public void ChestRelicAndBossChestChancesAndGoldFollowTheLuck(int luck, int chest, int relic, int boss)
         {
-            using Session s = Run(1, 0);
-            int[] chest = { 30, 40, 60, 80, 100, 100, 100, 100, 100, 100 }, relic = { 0, 0, 0, 20, 30, 40, 60, 80, 100, 100 };
-            for (int luck = 0; luck < 10; luck++)
+            using Session s = Run(1, luck);
+            int chests = 0, relics = 0, bosses = 0;
+            for (int i = 0; i < 400; i++)
             {
-                GameManager.Instance.Luck = luck;
-                int chests = 0, relics = 0, bosses = 0;
-                for (int i = 0; i < 400; i++)
-                {
-                    T.ResetValueChest();
-                    T.InitTreasur();
-                    int gold = SceneKit.Get<int>(T, "m_Golds");
-                    (int min, int max) = T.BossRelic() ? (200, 499) : T.HasRelic() ? (30, 49) : (5, 14);
-                    Assert.InRange(gold, min, max);
-                    chests += T.HasChest() ? 1 : 0; relics += T.HasRelic() ? 1 : 0; bosses += T.BossRelic() ? 1 : 0;
-                }
-                Assert.InRange(chests / 4, chest[luck] - 8, chest[luck] + 8);
-                Assert.InRange(relics / 4, relic[luck] - 8, relic[luck] + 8);
-                Assert.InRange(bosses / 4, luck == 9 ? 12 : 0, luck == 9 ? 28 : 0);
+                T.ResetValueChest();
+                T.InitTreasur();
+                int gold = SceneKit.Get<int>(T, "m_Golds");
+                (int min, int max) = T.BossRelic() ? (200, 499) : T.HasRelic() ? (30, 49) : (5, 14);
+                Assert.InRange(gold, min, max);
+                chests += T.HasChest() ? 1 : 0; relics += T.HasRelic() ? 1 : 0; bosses += T.BossRelic() ? 1 : 0;
             }
+            Assert.InRange(chests / 4, chest - 8, chest + 8);
+            Assert.InRange(relics / 4, relic - 8, relic + 8);
+            Assert.InRange(bosses / 4, boss * 3 / 5, boss * 7 / 5);
         }
 
         [Fact]

@@ -37,8 +37,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "Crab hunter", "Heart of the Sea", "Welcome aboard my shop, sailor!" }, Read());
             GameManager.Instance.Language = Language.FR;
             Assert.Equal(new[] { "Chasseur de crabes", "Cœur de la mer", "Bienvenue dans ma boutique, matelot !" }, Read());
-            // An id the files lack shows its name.
-            Assert.Equal(("999", "999"), (w.GetWord((WordingId)999), w.GetItemWording((ItemName)999).Name));
         }
     }
 }

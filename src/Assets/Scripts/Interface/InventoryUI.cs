@@ -31,7 +31,7 @@ namespace Interfaces.Inventory
         public void UpdateInventory()
         {
             IEnumerable<Relic> relics = m_IsReplayMode ? m_ReplayRelics : PlayerRelicManager.Instance.Relics;
-            m_List.text = relics == null ? "" : string.Join("\n", relics.Select(relic => relic.GetComponent<GameItem>().NameItem));
+            m_List.text = string.Join("\n", relics.Select(relic => relic.GetComponent<GameItem>().NameItem));
         }
 
         public bool IsReplayMode

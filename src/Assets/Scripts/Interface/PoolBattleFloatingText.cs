@@ -14,7 +14,7 @@ namespace Fight
 
         public void ShowFloatingDamage(ACharacter character, int value, AttackType type)
         {
-            ShowFloatingText(character, (type == AttackType.Heal ? "+" : "-") + Mathf.Max(value, 0), type);
+            ShowFloatingText(character, (type == AttackType.Heal ? "+" : "-") + value, type);
         }
 
         public void ShowFloatingText(ACharacter character, string text, AttackType type)

@@ -56,15 +56,13 @@ namespace Game
         public string GetWord(WordingId id)
         {
             CheckReady();
-            string word;
-            return m_Words.TryGetValue(id.ToString(), out word) ? word : id.ToString();
+            return m_Words[id.ToString()];
         }
 
         public Wording.ItemWording GetItemWording(ItemName id)
         {
             CheckReady();
-            Wording.ItemWording item;
-            return m_Items.TryGetValue(id.ToString(), out item) ? item : new Wording.ItemWording { Id = id.ToString(), Name = id.ToString() };
+            return m_Items[id.ToString()];
         }
 
         public Dialogue GetDialogue(DialogueType type, DialogueId id)
