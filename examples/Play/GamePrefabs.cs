@@ -26,13 +26,6 @@ namespace Play
             return go;
         }
 
-        public static Text Label(string name, GameObject parent, string text = "", bool active = true)
-        {
-            Text t = Text(name, parent, text);
-            t.gameObject.SetActive(active);
-            return t;
-        }
-
         // Sounds (PlayerAudio) played by events of the object's clips; each clip slot holds one named clip.
         public static PlayerAudio Sounds(GameObject go, params (string trigger, string method)[] events)
         {
