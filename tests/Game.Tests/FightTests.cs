@@ -371,6 +371,13 @@ namespace Game.Tests
                 Ready(spider);
                 Hit(spider.SkillManager.Damage, Lost(P, () => Drag(s, First("Bat"))));
                 Assert.Equal(500 + spider.SkillManager.InitDamage * 50 / 100, spider.Life);
+
+                // A bite with blindness that the player dodges gives no life.
+                Skill(spider, "BlindnessPlusAttack");
+                P.Esquive = 100;
+                Ready(spider);
+                Assert.Equal(0, Lost(P, () => Drag(s, First("Bat"))));
+                Assert.Equal(500 + spider.SkillManager.InitDamage * 50 / 100, spider.Life);
             }
 
             using (Session s = Island("Skeleton+Skeleton"))

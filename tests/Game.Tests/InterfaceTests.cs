@@ -89,8 +89,9 @@ namespace Game.Tests
             s.Do("wait 3", "drag Sword Pirate", "wait 3", "click AttackBuff");
             Assert.Equal("fx1", SceneKit.Get<AudioSource>(AudioManager.instance, "m_AudioSource").clip.name);
             Assert.Null(Host.Find("Hit"));
+            int before = PlayerData.Instance.Life;
             s.Do("click Potion");
-            Assert.Equal("+30", Text("Hit"));
+            Assert.Equal("+" + (PlayerData.Instance.Life - before), Text("Hit"));
             Assert.NotNull(Host.Find("HealFx"));
             // The gold bar (an event island's gold): its clip plays and the gold shown follows.
             PlayerData.Instance.Coin += 40;

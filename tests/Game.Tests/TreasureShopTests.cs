@@ -95,11 +95,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheNextLaunchContinuesWithTheLuckShownAfterTheShopAndAWeaponBoughtBeforeARelic()
+        public void TheNextLaunchContinuesWithTheLuckShownAfterTheShopAndTheLastWeaponBoughtBeforeARelic()
         {
             using Session s = Run(3, 8, 1000);
             FightAndLoot(s);
-            s.Do("click GoShop", "wait 3", "click Item2", "click Buy", "click Item3", "click Buy", "click LeaveShop", "wait 3");
+            s.Do("click GoShop", "wait 3", "click Item2", "click Buy", "click ReloadShop", "wait 1", "click Item2", "click Buy", "click Item3", "click Buy",
+                "click LeaveShop", "wait 3");
             string luck = Session.Find<Text>("Luck").text;
             ItemName weapon = PlayerData.Instance.Inventory.Weapon.GetComponent<GameItem>().ItemId;
             Assert.NotEqual(ItemName.woodsword1, weapon);

@@ -78,9 +78,9 @@ namespace VideoCamera
 
         public void ActivePirateCamera()
         {
-            m_DefaultCamera.Priority = 1;
+            m_DefaultCamera.Priority = 0;
             m_EnemyCamera.Priority = 0;
-            m_PirateCamera.Priority = 0;
+            m_PirateCamera.Priority = 1;
             m_FollowCamera.Priority = 0;
 
 

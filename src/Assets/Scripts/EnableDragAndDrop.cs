@@ -61,7 +61,7 @@ public class EnableDragAndDrop : MonoBehaviour {
             return;
         RaycastHit2D hit = Physics2D.Raycast(m_sprite.transform.position, m_sprite.transform.forward);
        
-        if (hit)
+        if (hit && hit.transform.tag == "Enemy")
         {
             if (hit.transform.tag == "Enemy")
             {

@@ -172,7 +172,7 @@ namespace Fight
                     continue;
                 float damage = 10 * charac.MaxLife / 100;
 
-                BattleText.ShowFloatingDamage(charac, (int)damage - charac.Defense, AttackType.Damage);
+                BattleText.ShowFloatingDamage(charac, (int)damage, AttackType.Damage);
                 charac.BleedAnimation.SetActive(true);
 
                 charac.Life -= (int)damage;
@@ -587,7 +587,7 @@ namespace Fight
             else
             {
                 FeedBackManager.Instance.InvokeFeedBack(spawnerPos, 3f);
-                GameObject ennemy = Instantiate(prefabEnemy.gameObject, spawnerPos, prefabEnemy.gameObject.transform.rotation, spawner);
+                GameObject ennemy = Instantiate(prefabEnemy.gameObject, spawnerPos + prefabEnemy.transform.position, prefabEnemy.gameObject.transform.rotation, spawner);
                 ennemy.GetComponent<EnnemyClass>().CurrentTurn = 0;
                 m_Ennemy.Add(ennemy.GetComponent<EnnemyClass>());
                 StartCoroutine(InstantiateMob(spawner.gameObject, spawnerPos, prefabEnemy, .8f, ennemy));
@@ -602,7 +602,7 @@ namespace Fight
             go.SetActive(false);
             yield return new WaitForSeconds(delay);
             go.SetActive(true);
-            enemi.AnimController.Rebind();
+            go.GetComponent<EnnemyClass>().AnimController.Rebind();
             FeedBackManager.Instance.CallFxSmoke(position, 0.3f);
             EnableButton(true);
         }

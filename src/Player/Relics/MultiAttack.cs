@@ -22,7 +22,7 @@ namespace Player
                 return;
             if (m_HealthPercent == 0)
             {
-                if (Random.Range(0, 100) <= m_Percent)
+                if (Random.Range(0, 100) < m_Percent)
                 {
                     StartCoroutine(Attack(player));
                     print("Relic double attack");

@@ -89,7 +89,7 @@ public class PlayerData : ACharacter
     public float MultiplicateurLife
     {
         get => m_MultiplicateurLife;
-        set => m_MultiplicateurLife = 0;
+        set => m_MultiplicateurLife = value;
     }
 
     public bool CantPrio

@@ -8,7 +8,7 @@ namespace Player
         {
             Vector3 targetPostition = Camera.main.transform.position - transform.position;
             targetPostition.y = 0.0f;
-            transform.LookAt(targetPostition);
+            transform.LookAt(transform.position + targetPostition);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Player
             CheckSingleUse();
             if (Random.Range(0, 100) < m_Percent)
             {
-                player.Coin += Random.Range(m_MinCoin, m_MaxCoin);
+                player.Coin += Random.Range(m_MinCoin, m_MaxCoin + 1);
                 if (PlayerData.Instance.LastMobAttack != null)
                     FeedBackManager.Instance.StealCoinFeedBack(PlayerData.Instance.LastMobAttack.EffectPosition);
             }

@@ -31,6 +31,7 @@ public class Potion : MonoBehaviour
             PlayerData.Instance.PlayerRenderer.GetComponent<Animator>().SetTrigger("potion");
             Invoke("Temporise", 2.0f);
             int value = (m_HealValue) * PlayerData.Instance.MaxLife / 100;
+            int healed = Mathf.Min(value, PlayerData.Instance.MaxLife - PlayerData.Instance.Life);
             if (PlayerData.Instance.Life + value <= PlayerData.Instance.MaxLife)
             {
                 PlayerData.Instance.Life += value;
@@ -44,7 +45,7 @@ public class Potion : MonoBehaviour
             PlayerData.Instance.Inventory.NbPotions--;
             m_NbPotion.text = PlayerData.Instance.Inventory.NbPotions.ToString();
             MissionManager.instance.ActiveMission(Game.GameEvent.Sort, Scene.Fight, Game.StatID.potion);
-            FightManager.Instance.BattleText.ShowFloatingDamage(PlayerData.Instance.GetComponent<ACharacter>(), value, AttackType.Heal);
+            FightManager.Instance.BattleText.ShowFloatingDamage(PlayerData.Instance.GetComponent<ACharacter>(), healed, AttackType.Heal);
         }
     }
     void Temporise()

@@ -9,7 +9,7 @@ namespace Player
 
         public override void Active(PlayerData player)
         {
-            if (Random.Range(0, 100) <= m_Percent)
+            if (Random.Range(0, 100) < m_Percent)
             {
                 CheckSingleUse();
                 print("Dodge relic");

@@ -22,6 +22,7 @@ public class FightPosition : MonoBehaviour
 
     public void MovePlayer(GameObject Player)
     {
+        m_initPosPlayer = Player.transform.position;
         Player.transform.position = m_posPlayer.position;
     }
 

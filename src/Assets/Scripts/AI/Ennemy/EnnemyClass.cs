@@ -135,7 +135,7 @@ public class EnnemyClass : ACharacter {
     private void Start() {
     	m_InitAttack = m_NbBeforeAttack;
     	float newInitAttack = Random.Range(m_InitAttack *0.7f, m_InitAttack*1.3f);
-    	if(newInitAttack == 0)
+    	if(newInitAttack < 1)
     	{
     		newInitAttack = 1;
     	}

@@ -108,6 +108,7 @@ namespace Player
                         if (go[i].GetComponent<Item.GameItem>().ItemId == MissionManager.instance.RelicReward()[j].GetComponent<Item.GameItem>().ItemId)
                         {
                             tmpRelics.Remove(go[i].GetComponent<Relic>());
+                            Destroy(go[i]);
                         }
                     }
                 }

@@ -292,6 +292,7 @@ namespace Fight
             int index = UnityEngine.Random.Range(0, targetPossible.Count);
             characterTarget = targetPossible[index];
             gameObjectTarget = gameObjectPossible[index];
+            int healed = Mathf.Min(m_Heal, characterTarget.MaxLife - characterTarget.Life);
 
             if (characterTarget.Life + m_Heal > characterTarget.MaxLife)
             {
@@ -309,7 +310,7 @@ namespace Fight
             gameObjectTarget.GetComponent<EnnemyClass>().AnimController.Rebind();
             gameObjectTarget.GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
 
-            FightManager.Instance.BattleText.ShowFloatingDamage(gameObjectTarget.GetComponent<EnnemyClass>(), m_Heal, AttackType.Heal);
+            FightManager.Instance.BattleText.ShowFloatingDamage(gameObjectTarget.GetComponent<EnnemyClass>(), healed, AttackType.Heal);
             AudioManager.instance.PlayAudioFx(0);
             FeedBackManager.Instance.RobeLife(m_Character.transform.position, characterTarget.FloatTextPosition, 0.2f);
 
@@ -423,7 +424,8 @@ namespace Fight
 
         protected void Vampiric(ACharacter enemy)
         {
-            int damageToHeal = Mathf.RoundToInt(((m_InitDamage * m_Vampiric)/100));
+            int damageToHeal = Mathf.RoundToInt(((m_InitDamage * m_Vampiric)/100f));
+            int life = m_Character.GetComponent<ICharacter>().Life;
             m_Character.GetComponent<ICharacter>().Life += damageToHeal;
             if(enemy.tag != "Player")
             {
@@ -433,7 +435,7 @@ namespace Fight
             {
                 FeedBackManager.Instance.RobeLife(PlayerData.Instance.FloatTextPosition.transform.position, m_Charac.Body, 0.2f);
             }
-            FightManager.Instance.BattleText.ShowFloatingDamage(m_Character.GetComponent<ACharacter>(), damageToHeal, AttackType.Heal);
+            FightManager.Instance.BattleText.ShowFloatingDamage(m_Character.GetComponent<ACharacter>(), m_Character.GetComponent<ICharacter>().Life - life, AttackType.Heal);
         }
 
         protected void DecreaseAttack(ACharacter enemy)
@@ -565,7 +567,7 @@ namespace Fight
                     }
                     
                 }
-                else
+                else if (enemy.tag != "Player")
                 {
                     Vampiric(enemy);
                 }

@@ -38,6 +38,7 @@ namespace Player
             m_Player = gameObject.GetComponent<PlayerData>();
             m_RelicEffects = new List<ARelic>();
             m_Relics = new List<Relic>();
+            m_RelicsReward = new List<Relic>();
         }
 
         public void ActiveRelics(Game.Scene scene, Game.GameEvent evt)
@@ -81,10 +82,11 @@ namespace Player
 
         public void UnEquip(Relic relic)
         {
-            for (int i = 0; i < m_Relics.Count; i++)
+            for (int i = m_Relics.Count - 1; i >= 0; i--)
             {
                 if (relic.GetComponent<Item.GameItem>().ItemId == m_Relics[i].GetComponent<Item.GameItem>().ItemId)
                 {
+                    RelicEffects.RemoveAll(effect => effect.gameObject == m_Relics[i].gameObject);
                     m_Relics.Remove(m_Relics[i]);
                 }
             }
@@ -110,7 +112,7 @@ namespace Player
         public string SaveReward()
         {
             List<string> listString = new List<string>();
-            foreach (Relic relic in Relics)
+            foreach (Relic relic in m_RelicsReward)
             {
                 listString.Add(relic.GetComponent<Item.GameItem>().ItemId.ToString());
             }

@@ -12,7 +12,6 @@ namespace Player
         protected GameObject m_Sprite;
         [SerializeField]
         protected bool m_IsShowCard;
-        [SerializeField]
         public Save.RelicSave GetJsonClass()
         {
             return new Save.RelicSave() { Id = gameObject.GetComponent<Item.GameItem>().ItemId };
