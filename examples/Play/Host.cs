@@ -104,6 +104,8 @@ namespace Play
         {
             GameObject go = Find(name), to = Find(target);
             if (go == null || to == null) return "no active object " + (go == null ? name : target);
+            Collider2D collider = go.GetComponent<Collider2D>();
+            if (collider != null && !collider.enabled) return name + " is out of reach";
             EngineHost.SetMouse(go.transform.position, true, true, false);
             go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             EngineHost.Frame();

@@ -34,6 +34,9 @@ namespace Game.Tests
                 s.Do("click IslandChest#" + i);
                 Assert.InRange(PlayerData.Instance.Coin - coin, 10, 29);
             }
+            int gold = PlayerData.Instance.Coin;
+            s.Do("drag IslandChest Sword");
+            Assert.Equal(gold, PlayerData.Instance.Coin);
             Assert.True(Left(s));
         }
 

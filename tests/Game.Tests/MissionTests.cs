@@ -93,6 +93,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedTypeMissingFromItsTierGetsANewMissionAndTheOthersKeepTheirSlots()
+        {
+            using Session s = new Session();
+            Write(s, new List<SaveMission> { M(MissionType.Qdmg100, 0, 100), M(MissionType.TuerPirate, 2, 5), M(MissionType.Qdmg100, 0, 100),
+                M(MissionType.Qshield20, 0, 20), M(MissionType.Qmiss, 0, 15) });
+            s.Load(2);
+            s.Do("wait 1");
+            Assert.Equal(5, MissionManager.instance.GameMission.Count);
+            Assert.Equal("2/5", Text("Count2"));
+            Assert.Equal(WordingManager.Instance.GetWord(WordingId.DPirate), Text("Mission2"));
+        }
+
+        [Fact]
+        public void RewardsResetAreNotSavedAgainByTheNextClaim()
+        {
+            using Session s = new Session();
+            Write(s, new List<SaveMission> { M(MissionType.TuerCrabe, 5, 5, true), M(MissionType.TuerPirate, 5, 5, true), M(MissionType.Qdmg100, 0, 100),
+                M(MissionType.Qshield20, 0, 20), M(MissionType.Qmiss, 0, 15) });
+            PlayerPrefs.SetInt("intro", 1);
+            s.Do("click Start", "wait 2", "click Claim1", "wait 1");
+            MissionManager.instance.ResetRelic();
+            s.Do("click Claim2", "wait 1");
+            Assert.Equal("rewardLife50", PlayerPrefs.GetString("Reward"));
+        }
+
+        [Fact]
         public void AClaimedRewardIsEquippedAtTheNextRunOnly()
         {
             using Session s = new Session();

@@ -18,12 +18,15 @@ namespace Ad
         public delegate void AdFinishedCallback();
 
         private AdFinishedCallback adFinishedCallback;
+        private bool m_Rewarded;
 
-        public void PlayAd(AdFinishedCallback callback)
+        // A rewarded ad calls back only when watched to the end; another whatever its end (skipped, failed).
+        public void PlayAd(AdFinishedCallback callback, bool rewarded = true)
         {
             m_Inventory.SetActive(false);
 
             adFinishedCallback = callback;
+            m_Rewarded = rewarded;
             Advertisement.Show("rewardedVideo", new ShowOptions
             {
                 resultCallback = HandleResult
@@ -38,7 +41,7 @@ namespace Ad
         private void HandleResult(ShowResult result)
         {
             m_Inventory.SetActive(true);
-            if (result == ShowResult.Finished)
+            if (result == ShowResult.Finished || !m_Rewarded)
             {
                 adFinishedCallback();
             }

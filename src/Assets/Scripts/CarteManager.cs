@@ -86,7 +86,7 @@ public class CarteManager : MonoBehaviour
         }
         else
         {
-            Ad.AdManager.Instance.PlayAd(AdCard);
+            Ad.AdManager.Instance.PlayAd(AdCard, false);
         }
 
     }

@@ -5,7 +5,6 @@ public class CardFight : MonoBehaviour
     [SerializeField] private int id;
 
     
-    [SerializeField]
     private void Start()
     {
 

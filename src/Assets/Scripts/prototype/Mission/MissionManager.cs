@@ -76,6 +76,7 @@ public class MissionManager : MonoBehaviour
 
     public void ResetRelic()
     {
+        m_RelicsReward.Clear();
         PlayerPrefs.SetString("Reward", string.Empty);
     }
 
@@ -128,6 +129,7 @@ public class MissionManager : MonoBehaviour
 
         PlayerPrefs.SetString("Reward", SaveReward());
 
+        Destroy(m_GameMission[index]);
         m_GameMission[index] = missionTmp;
         m_Mission[index] = missionTmp.GetComponent<AMission>().DataMissionSave;
 
@@ -216,7 +218,7 @@ public class MissionManager : MonoBehaviour
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new MissionSaveBinder();
 
-        FileStream stream = File.Open(path, FileMode.Open);
+        using FileStream stream = File.Open(path, FileMode.Open);
 
         List<SaveMission> t = (List<SaveMission>)formatter.Deserialize(stream);
 
@@ -237,6 +239,7 @@ public class MissionManager : MonoBehaviour
                     {
                         GameObject missionTmp = Instantiate(m_CommonMission[j], Vector3.zero, Quaternion.identity, this.transform);
                         m_GameMission.Add(missionTmp);
+                        break;
                     }
                 }
             }
@@ -248,6 +251,7 @@ public class MissionManager : MonoBehaviour
                     {
                         GameObject missionTmp = Instantiate(m_MediumMission[j], Vector3.zero, Quaternion.identity, this.transform);
                         m_GameMission.Add(missionTmp);
+                        break;
                     }
                 }
             }
@@ -259,9 +263,20 @@ public class MissionManager : MonoBehaviour
                     {
                         GameObject missionTmp = Instantiate(m_HardMission[j], Vector3.zero, Quaternion.identity, this.transform);
                         m_GameMission.Add(missionTmp);
+                        break;
                     }
                 }
 
+            }
+
+            if (m_GameMission.Count == i)
+            {
+                // No prefab of its tier has the saved type: a new mission of the tier takes the slot.
+                List<GameObject> tier = i < 2 ? m_CommonMission : i < 4 ? m_MediumMission : m_HardMission;
+                GameObject missionTmp = Instantiate(tier[UnityEngine.Random.Range(0, tier.Count)], Vector3.zero, Quaternion.identity, this.transform);
+                missionTmp.GetComponents<AMission>()[0].InitMission();
+                m_GameMission.Add(missionTmp);
+                m_Mission[i] = missionTmp.GetComponents<AMission>()[0].DataMissionSave;
             }
         }
 
