@@ -32,7 +32,7 @@ namespace Game.Tests
             {
                 int coin = PlayerData.Instance.Coin;
                 s.Do("click IslandChest#" + i);
-                Assert.InRange(PlayerData.Instance.Coin - coin, 10, 29);
+                Assert.InRange(PlayerData.Instance.Coin - coin, 10, 30);
             }
             int gold = PlayerData.Instance.Coin;
             s.Do("drag IslandChest Sword");
@@ -40,12 +40,12 @@ namespace Game.Tests
             Assert.True(Left(s));
         }
 
-        // Heal and toll ask more gold than their tax; the parrot takes the potions given, up to its wish (3), or is refused.
+        // Heal and toll ask their tax; the parrot takes the potions given, up to its wish (3), or is refused.
         [Theory]
         [InlineData(0, 100, 1, "Heal", 70, 1, "HealDone")]
-        [InlineData(0, 30, 1, "Heal", 30, 1, "HealNoGold")]
+        [InlineData(0, 29, 1, "Heal", 29, 1, "HealNoGold")]
         [InlineData(1, 100, 1, "Pay", 60, 1, "TollAsk")]
-        [InlineData(1, 40, 1, "Pay", 40, 1, "TollNoGold")]
+        [InlineData(1, 39, 1, "Pay", 39, 1, "TollNoGold")]
         [InlineData(1, 100, 1, "Fight", 100, 1, "TollFight")]
         [InlineData(2, 100, 1, "Give1", 100, 0, "ParrotThanks")]
         [InlineData(2, 100, 2, "Give2", 200, 0, "ParrotGold")]

@@ -432,6 +432,7 @@ namespace Game.Tests
             Tap(s, b);
             EnnemyClass crabling = First("Crabling");
             Assert.Equal(spot, crabling.transform.parent);
+            SceneKit.Set(crabling, "m_Life", 20); // a hit, whatever its roll, leaves it standing
             Hit(10, Lost(crabling, () => Tap(s, crabling)));
             Assert.True(crabling);
 

@@ -34,7 +34,7 @@ namespace Game.Tests
         [Fact]
         public void ARelicChestGivesItsGoldOnceThenTwoCardsAndTheChosenRelicIsEquipped()
         {
-            using Session s = Run(25, 8);
+            using Session s = Run(28, 8);
             MissionTests.Fight(s);
             PlayerData.Instance.GoldMultiplieur = 50;
             s.Do("click RelicChest", "wait 1", "click TakeGold", "wait 1", "click TakeGold", "wait 1");

@@ -68,6 +68,7 @@ public class AudioManager : MonoBehaviour
             t += Time.deltaTime / duration;
             yield return null;
         }
+        m_audioMix.SetFloat(name, destinationVolume);
 
 
     }

@@ -202,6 +202,7 @@ public class GameManager : MonoBehaviour
                         if (Witem.ItemId == m_WeaponCommon[i].ItemId)
                         {
                             m_WeaponCommon.Remove(m_WeaponCommon[i]);
+                            i--;
                         }
                     }
                 }
@@ -218,6 +219,7 @@ public class GameManager : MonoBehaviour
                         if (Witem.ItemId == m_WeaponRare[i].ItemId)
                         {
                             m_WeaponRare.Remove(m_WeaponRare[i]);
+                            i--;
                         }
                     }
                 }
@@ -234,6 +236,7 @@ public class GameManager : MonoBehaviour
                         if(Witem.ItemId == m_WeaponEpic[i].ItemId)
                         {
                             m_WeaponEpic.Remove(m_WeaponEpic[i]);
+                            i--;
                         }
                     }
                 }
@@ -250,6 +253,7 @@ public class GameManager : MonoBehaviour
                         if (Witem.ItemId == m_WeaponCommon[i].ItemId)
                         {
                             m_WeaponCommon.Remove(m_WeaponCommon[i]);
+                            i--;
                         }
                     }
 

@@ -22,7 +22,7 @@ namespace Game
 
         protected void Update()
         {
-            if (!WordingManager.Instance.IsReady)
+            if (!WordingManager.Instance.IsReady || m_Text == null)
             {
                 return;
             }

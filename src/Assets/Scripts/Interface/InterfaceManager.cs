@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using ActionPoint;
 using Game;
 using UnityEngine;
@@ -28,6 +29,7 @@ namespace Interface
         [SerializeField] protected Text m_QuestText;
         [SerializeField] protected float m_NoticeDuration = 2f;
         protected int m_LitGems;
+        protected Dictionary<GameObject, int> m_Shown = new Dictionary<GameObject, int>(); // times each notice was shown
 
         public static InterfaceManager Instance;
 
@@ -144,12 +146,15 @@ namespace Interface
             StartCoroutine(ShowNotice(m_QuestComplete));
         }
 
-        // Shows a notice, hides it after m_NoticeDuration
+        // Shows a notice, hides it after m_NoticeDuration unless it was shown again since
         protected IEnumerator ShowNotice(GameObject notice)
         {
+            m_Shown.TryGetValue(notice, out int shown);
+            m_Shown[notice] = ++shown;
             notice.SetActive(true);
             yield return new WaitForSeconds(m_NoticeDuration);
-            notice.SetActive(false);
+            if (m_Shown[notice] == shown)
+                notice.SetActive(false);
         }
     }
 }

@@ -24,13 +24,15 @@ namespace Fight
             floating.text = text;
             floating.color = type == AttackType.Heal ? Color.green : type == AttackType.Blocked ? Color.gray : Color.red;
             floating.gameObject.SetActive(true);
-            StartCoroutine(Hide(floating));
+            StartCoroutine(Hide(floating, m_Index));
         }
 
-        protected IEnumerator Hide(Text floating)
+        // Hides the text unless it has been reused since (a pool's round later).
+        protected IEnumerator Hide(Text floating, int index)
         {
             yield return new WaitForSeconds(m_Duration);
-            floating.gameObject.SetActive(false);
+            if (m_Index - index < m_Texts.Length)
+                floating.gameObject.SetActive(false);
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Interfaces
 
         public void Reset()
         {
+            if (m_Relic == null) return; // the editor's reset, no relic yet
             m_Interface.Title.text = m_Relic.NameItem;
             m_Interface.Description.text = m_Relic.Description;
             m_Interface.Attack.text = m_Relic.Attack;

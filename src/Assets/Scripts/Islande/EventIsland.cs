@@ -203,7 +203,7 @@ public class EventIsland : MonoBehaviour
 
     public void RestoreLife()
     {
-        if (PlayerData.Instance.Coin - m_NumberOfGoldTaxed > 0)
+        if (PlayerData.Instance.Coin - m_NumberOfGoldTaxed >= 0)
         {
             PlayerData.Instance.Life = PlayerData.Instance.MaxLife;
             for (int i = 0; i < m_Dialogue.Length; i++)
@@ -233,7 +233,7 @@ public class EventIsland : MonoBehaviour
 
     public void Pay()
     {
-        if (PlayerData.Instance.Coin - m_NumberOfGoldTaxed > 0)
+        if (PlayerData.Instance.Coin - m_NumberOfGoldTaxed >= 0)
         {
             for (int i = 0; i < m_Dialogue.Length; i++)
             {

@@ -16,7 +16,7 @@ public class TreasurIslandEvent : MonoBehaviour
         GetComponent<Collider2D>().enabled = false;
         m_EventIsland.CheckIfChestIsDone();
         GetComponent<Animator>().SetTrigger("open");
-        int gold = Random.Range(m_MinGold, m_MaxGold);
+        int gold = Random.Range(m_MinGold, m_MaxGold + 1);
         PlayerData.Instance.Coin += gold;
         FeedBackManager.Instance.StealCoinFeedBack(gameObject);
     }

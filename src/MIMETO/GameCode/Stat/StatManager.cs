@@ -37,7 +37,8 @@ public class StatManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/stats.dat"))
         {
             stat = Load(Application.persistentDataPath + "/stats.dat");
-            Debug.Log(stat[0].ID.ToString() + " " + stat[0].Val.ToString());
+            if (stat.Count > 0)
+                Debug.Log(stat[0].ID.ToString() + " " + stat[0].Val.ToString());
             Debug.Log("EXIST");
         }
         else

@@ -18,12 +18,13 @@ namespace Game
             }
 
             Instance = this;
+            m_Language = Application.systemLanguage == SystemLanguage.French ? Language.FR : Language.EN;
             DontDestroyOnLoad(transform.gameObject);
         }
 
         public bool IsSound { get => m_IsSound; set => m_IsSound = value; }
         public bool IsFxSound { get => m_IsFxSound; set => m_IsFxSound = value; }
-        public Language Language { get => Application.systemLanguage == SystemLanguage.French ? Language.FR : Language.EN; set => m_Language = value; }
+        public Language Language { get => m_Language; set => m_Language = value; }
     }
 
     
