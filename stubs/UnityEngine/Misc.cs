@@ -9,6 +9,7 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
