@@ -90,13 +90,18 @@ namespace Play
                 button.onClick.Invoke();
                 return null;
             }
-            // Unity sends the mouse messages through the object's collider: none while it is disabled.
-            Collider2D collider = go.GetComponent<Collider2D>();
-            if (collider != null && !collider.enabled) return name + " is out of reach";
+            if (OutOfReach(go)) return name + " is out of reach";
             EngineHost.SetMouse(go.transform.position, true, false, true);
             go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
             return null;
+        }
+
+        // Unity sends the mouse messages through the object's collider: none while it is disabled.
+        static bool OutOfReach(GameObject go)
+        {
+            Collider2D collider = go.GetComponent<Collider2D>();
+            return collider != null && !collider.enabled;
         }
 
         // Presses on the object, holds the mouse button over the target for a few frames, releases on the object.
@@ -104,8 +109,7 @@ namespace Play
         {
             GameObject go = Find(name), to = Find(target);
             if (go == null || to == null) return "no active object " + (go == null ? name : target);
-            Collider2D collider = go.GetComponent<Collider2D>();
-            if (collider != null && !collider.enabled) return name + " is out of reach";
+            if (OutOfReach(go)) return name + " is out of reach";
             EngineHost.SetMouse(go.transform.position, true, true, false);
             go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             EngineHost.Frame();

@@ -425,7 +425,7 @@ namespace Fight
         protected void Vampiric(ACharacter enemy)
         {
             int damageToHeal = Mathf.RoundToInt(((m_InitDamage * m_Vampiric)/100f));
-            int life = m_Character.GetComponent<ICharacter>().Life;
+            int healed = Mathf.Min(damageToHeal, m_Character.GetComponent<ICharacter>().MaxLife - m_Character.GetComponent<ICharacter>().Life);
             m_Character.GetComponent<ICharacter>().Life += damageToHeal;
             if(enemy.tag != "Player")
             {
@@ -435,7 +435,7 @@ namespace Fight
             {
                 FeedBackManager.Instance.RobeLife(PlayerData.Instance.FloatTextPosition.transform.position, m_Charac.Body, 0.2f);
             }
-            FightManager.Instance.BattleText.ShowFloatingDamage(m_Character.GetComponent<ACharacter>(), m_Character.GetComponent<ICharacter>().Life - life, AttackType.Heal);
+            FightManager.Instance.BattleText.ShowFloatingDamage(m_Character.GetComponent<ACharacter>(), healed, AttackType.Heal);
         }
 
         protected void DecreaseAttack(ACharacter enemy)
