@@ -164,10 +164,8 @@ namespace Fight
 
         protected void BleedDamages()
         {
-            List<ACharacter> tmp = new List<ACharacter>();
             foreach (ACharacter charac in m_BleedNextTurns)
             {
-                tmp.Add(charac);
                 if (charac == null || charac.Life <= 0)
                     continue;
                 float damage = 10 * charac.MaxLife / 100;
@@ -284,7 +282,7 @@ namespace Fight
             }
         }
 
-        public bool CheckPriority(int m_Priority)
+        public bool CheckPriority(int priority)
         {
             if (PlayerData.Instance.CantPrio)
             {
@@ -292,12 +290,12 @@ namespace Fight
             }
             bool ok = true;
 
-            List<EnnemyClass> tmp = new List<EnnemyClass>();
+            List<EnnemyClass> higherPriorityEnemies = new List<EnnemyClass>();
             for (int x = 0; x < m_Ennemy.Count; x++)
             {
-                if (m_Ennemy[x].Priority > m_Priority)
+                if (m_Ennemy[x].Priority > priority)
                 {
-                    tmp.Add(m_Ennemy[x]);
+                    higherPriorityEnemies.Add(m_Ennemy[x]);
                     ok = false;
                 }
 
@@ -307,21 +305,21 @@ namespace Fight
             {
 
 
-                ShowPrio(tmp);
+                ShowPrio(higherPriorityEnemies);
             }
 
 
             return ok;
         }
 
-        public void ShowPrio(List<EnnemyClass> tmp)
+        public void ShowPrio(List<EnnemyClass> enemies)
         {
             InterfaceManager.Instance.ActiveError();
-            for (int x = 0; x < tmp.Count; x++)
+            for (int x = 0; x < enemies.Count; x++)
             {
-                if (tmp[x].FeedBackPrio != null)
+                if (enemies[x].FeedBackPrio != null)
                 {
-                    tmp[x].FeedBackPrio.SetActive(true);
+                    enemies[x].FeedBackPrio.SetActive(true);
                 }
             }
         }
@@ -329,7 +327,7 @@ namespace Fight
         public void IncreaseNumberAttack()
         {
             Invoke("BleedDamages", .3f);
-            List<EnnemyClass> tmp = new List<EnnemyClass>();
+            List<EnnemyClass> attackers = new List<EnnemyClass>();
             if (PlayerData.Instance.Companion != null)
             {
                 PlayerData.Instance.Companion.CurrentTurn--;
@@ -341,7 +339,7 @@ namespace Fight
                 {
                     if (m_Ennemy[i].CheckIfCanAttack())
                     {
-                        tmp.Add(m_Ennemy[i]);
+                        attackers.Add(m_Ennemy[i]);
                         EnableButton(false);
                         m_Ennemy[i].NbTurnToZero();
                     }
@@ -350,7 +348,7 @@ namespace Fight
             }
             if (m_Ennemy.Count > 0)
             {
-                StartCoroutine(WaitBeforeAttack(tmp, PlayerData.Instance.Companion));
+                StartCoroutine(WaitBeforeAttack(attackers, PlayerData.Instance.Companion));
             }
         }
 
@@ -427,13 +425,13 @@ namespace Fight
 
         }
 
-        public void EnableButton(bool bo)
+        public void EnableButton(bool enable)
         {
             for (int i = 0; i < m_Ennemy.Count; i++)
             {
                 if (m_Ennemy[i] != null)
                 {
-                    m_Ennemy[i].gameObject.GetComponent<Collider2D>().enabled = bo;
+                    m_Ennemy[i].gameObject.GetComponent<Collider2D>().enabled = enable;
                 }
 
             }
@@ -650,21 +648,21 @@ namespace Fight
 
             else
             {
-                GameObject go0;
+                GameObject chestPrefab;
                 if (TreasureManager.Instance.Boss || TreasureManager.Instance.BossRelic())
                 {
-                    go0 = TreasureManager.Instance.GetPrefabTreasur(2);
+                    chestPrefab = TreasureManager.Instance.GetPrefabTreasur(2);
                     TreasureManager.Instance.SetHasRelic(true);
 
                 }
                 else if (TreasureManager.Instance.HasRelic())
                 {
-                    go0 = TreasureManager.Instance.GetPrefabTreasur(1);
+                    chestPrefab = TreasureManager.Instance.GetPrefabTreasur(1);
                     TreasureManager.Instance.SetHasRelic(true);
                 }
                 else
                 {
-                    go0 = TreasureManager.Instance.GetPrefabTreasur(0);
+                    chestPrefab = TreasureManager.Instance.GetPrefabTreasur(0);
 
                 }
                 m_tresurFortress = false;
@@ -672,9 +670,9 @@ namespace Fight
 
 
 
-                if (go0 != null)
+                if (chestPrefab != null)
                 {
-                    m_Treasure = Instantiate(go0, m_SpawnTreasur.position, Quaternion.identity);
+                    m_Treasure = Instantiate(chestPrefab, m_SpawnTreasur.position, Quaternion.identity);
                     m_Treasure.transform.parent = m_ImgIslandBackground.transform;
                 }
                 InterfaceManager.Instance.NextStep.SetTrigger("nextStep");
@@ -711,23 +709,23 @@ namespace Fight
                 Destroy(transfo.gameObject);
             }
 
-            GameObject background = Instantiate(islandBackground, Vector3.zero, Quaternion.identity, m_SpawnBackGround.transform);
+            Instantiate(islandBackground, Vector3.zero, Quaternion.identity, m_SpawnBackGround.transform);
         }
 
-        public void FightLevel(int IslandValue, bool k, int indexBackground)
+        public void FightLevel(int nbTable, bool isFortress, int indexBackground)
         {
             m_IslandBackGroundIndex = indexBackground;
-            if (IslandValue <= 0)
+            if (nbTable <= 0)
             {
                 BeginWithTreasur();
                 return;
             }
 
-            if (k)
+            if (isFortress)
             {
                 m_Fortress = true;
             }
-            m_NbTable = IslandValue;
+            m_NbTable = nbTable;
             StartFight(GameManager.Instance.CurrentLevel);
 
         }
@@ -756,7 +754,7 @@ namespace Fight
             }
 
         }
-        System.Collections.IEnumerator MovePlayer(bool k)
+        System.Collections.IEnumerator MovePlayer(bool toBoss)
         {
 
             yield return new WaitForSeconds(.6f);
@@ -773,7 +771,7 @@ namespace Fight
             }
             PlayerAnimator.Instance.Animator.SetBool("walk", false);
             PlayerAnimator.Instance.Animator.ResetTrigger("attack");
-            if (!k)
+            if (!toBoss)
             {
                 StartFight(GameManager.Instance.CurrentLevel);
             }
@@ -807,9 +805,9 @@ namespace Fight
             StartCoroutine(IEPetitPas());
         }
 
-        public void PlayPlayerAnim(string n)
+        public void PlayPlayerAnim(string trigger)
         {
-            PlayerAnimator.Instance.Animator.SetTrigger(n);
+            PlayerAnimator.Instance.Animator.SetTrigger(trigger);
         }
 
         protected System.Collections.IEnumerator IEPetitPas()

@@ -35,7 +35,7 @@ namespace Fight
         [SerializeField] protected EnnemyClass m_RevivePrefab = null;
         [SerializeField] protected bool m_noAttack = false;
         protected List<string> m_Skills;
-        protected string m_OverrideWeapon = string.Empty;
+        protected string m_OverrideSkill = string.Empty;
 
         protected void Awake()
         {
@@ -83,9 +83,9 @@ namespace Fight
             }
 
             string currentSkill = m_Skills[UnityEngine.Random.Range(0, m_Skills.Count)];
-            if (m_OverrideWeapon != string.Empty)
+            if (m_OverrideSkill != string.Empty)
             {
-                currentSkill = m_OverrideWeapon;
+                currentSkill = m_OverrideSkill;
             }
             if (this.gameObject.tag == "Enemy")
             {
@@ -168,7 +168,7 @@ namespace Fight
                     Attack(enemy);
                     break;
             }
-            m_OverrideWeapon = string.Empty;
+            m_OverrideSkill = string.Empty;
 
         }
 
@@ -219,7 +219,7 @@ namespace Fight
 
         }
 
-        public string OveriddeWeapon {set{m_OverrideWeapon = value;}}
+        public string OverrideSkill {set{m_OverrideSkill = value;}}
 
         private void CheckIfCanSkill(ACharacter enemy)
         {
@@ -267,20 +267,20 @@ namespace Fight
         protected bool Heal()
         {
             ICharacter characterTarget = null;
-            GameObject[] enemy = GameObject.FindGameObjectsWithTag("Enemy");
-            characterTarget = enemy[0].GetComponent<ICharacter>();
-            GameObject gameObjectTarget = enemy[0];
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            characterTarget = enemies[0].GetComponent<ICharacter>();
+            GameObject gameObjectTarget = enemies[0];
 
             List<ICharacter> targetPossible = new List<ICharacter>();
             List<GameObject> gameObjectPossible = new List<GameObject>();
 
             //Gestion des cibles possibles
-            for (int i = 0; i < enemy.Length; i++)
+            for (int i = 0; i < enemies.Length; i++)
             {
-                if (enemy[i].GetComponent<ICharacter>().Life < enemy[i].GetComponent<ICharacter>().MaxLife)
+                if (enemies[i].GetComponent<ICharacter>().Life < enemies[i].GetComponent<ICharacter>().MaxLife)
                 {
-                    targetPossible.Add(enemy[i].GetComponent<ICharacter>());
-                    gameObjectPossible.Add(enemy[i]);
+                    targetPossible.Add(enemies[i].GetComponent<ICharacter>());
+                    gameObjectPossible.Add(enemies[i]);
                 }
             }
 
@@ -319,9 +319,8 @@ namespace Fight
 
         protected bool Boost()
         {
-            GameObject[] enemy = GameObject.FindGameObjectsWithTag("Enemy");
-            int index = 0;
-            foreach (GameObject item in enemy)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            foreach (GameObject item in enemies)
             {
                 if(item.GetComponent<EnnemyClass>().CurrentTurn < item.GetComponent<EnnemyClass>().NbBeforeAttack)
                 {
@@ -331,7 +330,6 @@ namespace Fight
 
                     return true;
                 }
-                index++;
             }
 
             return false;
@@ -339,21 +337,21 @@ namespace Fight
 
         protected bool BoostAttack()
         {
-            GameObject[] enemy = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-            int index = UnityEngine.Random.Range(0, enemy.Length);
-            if (enemy[index].GetComponent<EnnemyClass>().BuffedAttack == false && enemy[index].GetComponent<SkillManager>().NoAttack == false)
+            int index = UnityEngine.Random.Range(0, enemies.Length);
+            if (enemies[index].GetComponent<EnnemyClass>().BuffedAttack == false && enemies[index].GetComponent<SkillManager>().NoAttack == false)
             {
-                enemy[index].GetComponent<EnnemyClass>().BuffedAttack = true;
-                enemy[index].GetComponent<SkillManager>().Damage *= 3;
+                enemies[index].GetComponent<EnnemyClass>().BuffedAttack = true;
+                enemies[index].GetComponent<SkillManager>().Damage *= 3;
 
                 m_Character.GetComponent<EnnemyClass>().AnimController.Rebind();
                 m_Character.GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
             
-                enemy[index].GetComponent<EnnemyClass>().AnimController.Rebind();
-                enemy[index].GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
+                enemies[index].GetComponent<EnnemyClass>().AnimController.Rebind();
+                enemies[index].GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
 
-				enemy[index].GetComponent<EnnemyClass>().BuffedAttackGameObject = GameObject.Instantiate(FeedBackManager.Instance.FxAttackMob, enemy[index].transform.position, FeedBackManager.Instance.FxAttackMob.transform.rotation,enemy[index].transform);
+				enemies[index].GetComponent<EnnemyClass>().BuffedAttackGameObject = GameObject.Instantiate(FeedBackManager.Instance.FxAttackMob, enemies[index].transform.position, FeedBackManager.Instance.FxAttackMob.transform.rotation,enemies[index].transform);
 
                 print("Skill: Boost attack");
         
@@ -372,16 +370,16 @@ namespace Fight
 
         protected bool BoostDefense()
         {
-            GameObject[] enemy = GameObject.FindGameObjectsWithTag("Enemy");
-            int index = UnityEngine.Random.Range(0, enemy.Length);
-            if(enemy[index].GetComponent<EnnemyClass>().BuffedDefense == false)
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+            int index = UnityEngine.Random.Range(0, enemies.Length);
+            if(enemies[index].GetComponent<EnnemyClass>().BuffedDefense == false)
             {
                 m_Character.GetComponent<EnnemyClass>().AnimController.Rebind();
                 m_Character.GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
 
-                enemy[index].GetComponent<EnnemyClass>().AnimController.Rebind();
-                enemy[index].GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
-                enemy[index].GetComponent<EnnemyClass>().BuffDefense();
+                enemies[index].GetComponent<EnnemyClass>().AnimController.Rebind();
+                enemies[index].GetComponent<EnnemyClass>().AnimController.SetTrigger("Heal");
+                enemies[index].GetComponent<EnnemyClass>().BuffDefense();
                 print("Skill: Boost defense");
                 return true;
             }
@@ -450,8 +448,8 @@ namespace Fight
 
         protected void Execute(ACharacter enemy)
         {
-            float percent = (enemy.MaxLife * 20) / 100;
-            if(enemy.Life < percent && enemy.Defense <= 0)
+            float lifeThreshold = (enemy.MaxLife * 20) / 100;
+            if(enemy.Life < lifeThreshold && enemy.Defense <= 0)
             {
                 enemy.GetComponent<EnnemyClass>().GetCriticAnim().SetActive(true);
                 enemy.Life = 0;
@@ -731,11 +729,11 @@ namespace Fight
         public bool IsFinalReviveForm { get => m_IsFinalReviveForm; }
         public EnnemyClass RevivePrefab { get => m_RevivePrefab; set => m_RevivePrefab = value; }
 
-        public void SetSkill(SkillManager m_skillManager)
+        public void SetSkill(SkillManager skillManager)
         {
-            m_Damage = m_skillManager.Damage;
-            m_Vampiric = m_skillManager.VampiricValue;
-            m_HasBlindness = m_skillManager.HasBlind;
+            m_Damage = skillManager.Damage;
+            m_Vampiric = skillManager.VampiricValue;
+            m_HasBlindness = skillManager.HasBlind;
         }
     }
 }

@@ -52,13 +52,13 @@ namespace Item
             int rnd = Random.Range(0, 100);
             if (rnd < m_PourcentageEffet + PlayerData.Instance.WeaponEffect)
             {
-                m_skillWeapon.OveriddeWeapon = m_EffetName;
+                m_skillWeapon.OverrideSkill = m_EffetName;
             }
         }
 
         public void ResetEffect()
         {
-            m_skillWeapon.OveriddeWeapon = string.Empty;
+            m_skillWeapon.OverrideSkill = string.Empty;
         }
     }
 }

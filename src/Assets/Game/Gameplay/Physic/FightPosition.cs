@@ -6,7 +6,7 @@ public class FightPosition : MonoBehaviour
 
     private Vector3 m_initPosPlayer, m_initPosEnemy;
 
-    private GameObject m_tmpEnemy;
+    private GameObject m_MovedEnemy;
 
     public static FightPosition instance;
     private void Awake()
@@ -33,7 +33,7 @@ public class FightPosition : MonoBehaviour
 
     public void MoveEnemy(GameObject Enemy)
     {
-        m_tmpEnemy = Enemy;
+        m_MovedEnemy = Enemy;
 
         m_initPosEnemy = Enemy.transform.position;
 
@@ -42,7 +42,7 @@ public class FightPosition : MonoBehaviour
 
     public void ResetEnemy()
     {
-        if(m_tmpEnemy != null)
-        m_tmpEnemy.transform.position = m_initPosEnemy;
+        if(m_MovedEnemy != null)
+        m_MovedEnemy.transform.position = m_initPosEnemy;
     }
 }

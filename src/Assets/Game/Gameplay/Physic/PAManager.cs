@@ -115,7 +115,7 @@ namespace ActionPoint
 
             m_PaNumberAttackCost = 1;
             PlayerData.Instance.PaMultiplicateur = PlayerData.Instance.PaMultiplicateur * 2;
-            Interface.InterfaceManager.Instance.DecreasePaUi(1);
+            Interface.InterfaceManager.Instance.DecreasePaUi(m_PaNumberAttackCost);
 
             m_BuffUiPlayer[0].SetActive(true);
 
@@ -195,7 +195,7 @@ namespace ActionPoint
             if (m_PA - m_PaNumberDefenseCost >= 0)
             {
                 m_Player.Defense += m_DefenseValue;
-                Interface.InterfaceManager.Instance.DecreasePaUi(2);
+                Interface.InterfaceManager.Instance.DecreasePaUi(m_PaNumberDefenseCost);
                 m_FxShield.SetActive(true);
                 m_BuffUiPlayer[1].SetActive(true);
                 PlayerData.Instance.PlayerRenderer.GetComponent<Animator>().SetTrigger("shield");
@@ -264,11 +264,11 @@ namespace ActionPoint
             m_AnimFxShield.SetTrigger("block");
             StartCoroutine(EnableWithTime(m_FxShield, false, 1.0f));
         }
-        IEnumerator EnableWithTime(GameObject go, bool bo, float delay)//use for coroutine
+        IEnumerator EnableWithTime(GameObject go, bool active, float delay)//use for coroutine
         {
 
             yield return new WaitForSeconds(delay);
-            go.SetActive(bo);
+            go.SetActive(active);
         }
         private void Ultra()
         {

@@ -28,7 +28,7 @@ public class EnnemyClass : ACharacter {
     protected int m_Life;
     [SerializeField]
     protected int m_NbBeforeAttack;
-    protected int m_InitAttack;
+    protected int m_InitNbBeforeAttack;
     [SerializeField]
     protected int m_Attack;
     [SerializeField]
@@ -133,13 +133,13 @@ public class EnnemyClass : ACharacter {
 
     #region Monobehaviour Functions
     private void Start() {
-    	m_InitAttack = m_NbBeforeAttack;
-    	float newInitAttack = Random.Range(m_InitAttack *0.7f, m_InitAttack*1.3f);
-    	if(newInitAttack < 1)
+    	m_InitNbBeforeAttack = m_NbBeforeAttack;
+    	float nbBeforeAttack = Random.Range(m_InitNbBeforeAttack *0.7f, m_InitNbBeforeAttack*1.3f);
+    	if(nbBeforeAttack < 1)
     	{
-    		newInitAttack = 1;
+    		nbBeforeAttack = 1;
     	}
-    	m_NbBeforeAttack = (int)newInitAttack;
+    	m_NbBeforeAttack = (int)nbBeforeAttack;
     	m_SkillManager = GetComponent<SkillManager>();
     	InitEnnemy();
     	m_MaxLife = m_Life;
@@ -380,10 +380,10 @@ public class EnnemyClass : ACharacter {
         StartCoroutine(SetActive(false,m_Shield,1));
         MissionManager.instance.ActiveMission(GameEvent.PlayerAttack,Scene.Fight,StatID.shieldBreak);
     }
-    IEnumerator SetActive (bool k,GameObject go,float delay)
+    IEnumerator SetActive (bool active,GameObject go,float delay)
     {
         yield return  new WaitForSeconds(1f);
-        go.SetActive(k);
+        go.SetActive(active);
     }
 
     public void NbTurnToZero() {
@@ -459,8 +459,8 @@ public class EnnemyClass : ACharacter {
 
         if(PlayerData.Instance.DifficultyEnnemi > 0)
         {
-            int newDam= (GetComponent<SkillManager>().Damage * PlayerData.Instance.DifficultyEnnemi/100);
-            GetComponent<SkillManager>().Damage += newDam;
+            int extraDamage= (GetComponent<SkillManager>().Damage * PlayerData.Instance.DifficultyEnnemi/100);
+            GetComponent<SkillManager>().Damage += extraDamage;
         }
         GetComponent<SkillManager>().InitDamage = GetComponent<SkillManager>().Damage;
     }
@@ -468,23 +468,23 @@ public class EnnemyClass : ACharacter {
     {
         
     }
-    public void EnableSpriteAttack (bool bo)
+    public void EnableSpriteAttack (bool active)
     {
-        if(bo)
+        if(active)
         {
             m_UISpriteAttack.SetActive(true);
             return;
         }
         m_UISpriteAttack.SetActive(false);
     }
-    public float PercentDifficulty (int level, float percent, int currentAttack)
+    public float PercentDifficulty (int level, float percent, int baseValue)
     {  
-        float pourcent = currentAttack;
+        float value = baseValue;
         for(int i = 0;i< level;i++)
         {
-            pourcent = pourcent + ((pourcent*percent)/100);
+            value = value + ((value*percent)/100);
         }
-        return pourcent;
+        return value;
     }
 
     #endregion 

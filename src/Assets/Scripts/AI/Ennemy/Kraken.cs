@@ -6,13 +6,13 @@ public class Kraken : MonoBehaviour {
     [SerializeField]
     private GameObject [] Tentacles;
     private GameObject [] m_SpawnPoint;
-    private BoxCollider2D k_collider;
+    private BoxCollider2D m_Collider;
     private List<GameObject> m_tentacle;
     private List<EnnemyClass> m_TentacleEnnemy = new List<EnnemyClass>();
 	// Use this for initialization
 	void Awake () {
 	    InitTentacle();
-        k_collider = GetComponent<BoxCollider2D>();
+        m_Collider = GetComponent<BoxCollider2D>();
 	}
 
     private void Start() {
@@ -25,23 +25,23 @@ public class Kraken : MonoBehaviour {
 
     private void InitTentacle()
     {
-        Vector3 tmp = Tentacles[0].transform.position;
+        Vector3 tentaclePosition = Tentacles[0].transform.position;
 
-        GameObject go = Instantiate(Tentacles[0], tmp, Quaternion.identity, FightManager.Instance.GetSpawn(1));
-        go.transform.localPosition = tmp;
+        GameObject go = Instantiate(Tentacles[0], tentaclePosition, Quaternion.identity, FightManager.Instance.GetSpawn(1));
+        go.transform.localPosition = tentaclePosition;
         FightManager.Instance.AddEnnemy(go.GetComponent<EnnemyClass>());
-        EnnemyClass ec = go.GetComponent<EnnemyClass>();
-        m_TentacleEnnemy.Add(ec);
+        EnnemyClass firstTentacle = go.GetComponent<EnnemyClass>();
+        m_TentacleEnnemy.Add(firstTentacle);
 
 
-        tmp = Tentacles[1].transform.position;
+        tentaclePosition = Tentacles[1].transform.position;
 
 
-        go = Instantiate(Tentacles[1], tmp, Quaternion.identity,FightManager.Instance.GetSpawn(2));
-        go.transform.localPosition = tmp;
+        go = Instantiate(Tentacles[1], tentaclePosition, Quaternion.identity,FightManager.Instance.GetSpawn(2));
+        go.transform.localPosition = tentaclePosition;
 
-        EnnemyClass ec2 = go.GetComponent<EnnemyClass>();
-        m_TentacleEnnemy.Add(ec2);
+        EnnemyClass secondTentacle = go.GetComponent<EnnemyClass>();
+        m_TentacleEnnemy.Add(secondTentacle);
 
         FightManager.Instance.AddEnnemy(go.GetComponent<EnnemyClass>());
 
@@ -51,11 +51,11 @@ public class Kraken : MonoBehaviour {
     {
         if(m_TentacleEnnemy[1].Life <= 0 && m_TentacleEnnemy[0].Life <= 0)
         {
-            k_collider.enabled = true;
+            m_Collider.enabled = true;
         }
         else
         {
-            k_collider.enabled = false;
+            m_Collider.enabled = false;
         }
     }
 }
