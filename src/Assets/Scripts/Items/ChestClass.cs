@@ -6,7 +6,7 @@ namespace Chest
     {
         protected Animator m_Animator;
         protected PlayerData m_Player;
-        protected bool m_IsActive = false;
+        protected bool m_IsOpened = false;
 
         private void Start()
         {
@@ -24,11 +24,11 @@ namespace Chest
 
         private void Loot()
         {
-            if(m_IsActive == true)
+            if(m_IsOpened == true)
             {
                 return;
             }
-            m_IsActive = true;
+            m_IsOpened = true;
             if(m_Animator != null)
             {
                 m_Animator.SetTrigger("open");

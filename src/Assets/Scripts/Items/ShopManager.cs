@@ -22,9 +22,7 @@ namespace Item
         protected void GenerateItems()
         {
             InterfaceShop.Instance.ClearListItem();
-            bool sale = false;
-            List<GameItem> OldElements = new List<GameItem>();
-            List<GameItem> OldBosses = new List<GameItem>();
+            List<GameItem> OldRelics = new List<GameItem>();
 
             for (int i = 0; i < m_Positions.Length; i++)
             {
@@ -63,16 +61,16 @@ namespace Item
                             rarity = Rarity.Rare;
                         }
                         gameItem = RelicManager.instance.GetRelic(rarity).gameObject;
-                        if (OldBosses.Count == 0)
+                        if (OldRelics.Count == 0)
                         {
-                            OldBosses.Add(gameItem.GetComponent<GameItem>());
+                            OldRelics.Add(gameItem.GetComponent<GameItem>());
                         }
                         else
                         {
                             do
                             {
                                 gameItem = RelicManager.instance.GetRelic(rarity).gameObject;
-                            } while (gameItem.GetComponent<GameItem>() == OldBosses[0]);
+                            } while (gameItem.GetComponent<GameItem>() == OldRelics[0]);
                         }
                     }
                     else if (GameManager.Instance.Luck > 2)
@@ -97,9 +95,9 @@ namespace Item
                             rarity = Rarity.Common;
                         }
                         gameItem = RelicManager.instance.GetRelic(rarity).gameObject;
-                        if (OldBosses.Count == 0)
+                        if (OldRelics.Count == 0)
                         {
-                            OldBosses.Add(gameItem.GetComponent<GameItem>());
+                            OldRelics.Add(gameItem.GetComponent<GameItem>());
                         }
                         else
                         {
@@ -107,15 +105,15 @@ namespace Item
                             {
                                 gameItem = RelicManager.instance.GetRelic(rarity).gameObject;
                             }
-                            while (gameItem.GetComponent<GameItem>() == OldBosses[0]);
+                            while (gameItem.GetComponent<GameItem>() == OldRelics[0]);
                         }
                     }
                     else
                     {
                         gameItem = RelicManager.instance.GetRelic(Rarity.Common).gameObject;
-                        if (OldBosses.Count == 0)
+                        if (OldRelics.Count == 0)
                         {
-                            OldBosses.Add(gameItem.GetComponent<GameItem>());
+                            OldRelics.Add(gameItem.GetComponent<GameItem>());
                         }
                         else
                         {
@@ -123,20 +121,17 @@ namespace Item
                             {
                                 gameItem = RelicManager.instance.GetRelic(Rarity.Common).gameObject;
                             }
-                            while (gameItem.GetComponent<GameItem>() == OldBosses[0]);
+                            while (gameItem.GetComponent<GameItem>() == OldRelics[0]);
                         }
                     }
                 }
                 GameObject item = Instantiate(gameItem, m_Positions[i].transform.position, Quaternion.identity, m_Positions[i].transform);
-                OldElements.Add(gameItem.GetComponent<GameItem>());
                 if (PlayerData.Instance.ShopPercentPromotion > 0)
                 {
-                    m_Promotion = (float)PlayerData.Instance.ShopPercentPromotion;
+                    m_Promotion = PlayerData.Instance.ShopPercentPromotion;
                     int promotion = item.GetComponent<GameItem>().Price * PlayerData.Instance.ShopPercentPromotion / 100; //calculate the promotion
-                    int update = item.GetComponent<GameItem>().Price - promotion; //update the price in function of the promotion 
-                    item.GetComponent<GameItem>().Price = update;
+                    item.GetComponent<GameItem>().Price -= promotion; //update the price in function of the promotion 
                     item.GetComponent<GameItem>().Promotion = true;
-                    sale = true;
                 }
                 InterfaceShop.Instance.AddItem(item.GetComponent<GameItem>());
             }

@@ -138,31 +138,31 @@ namespace Item
             m_GoldAnimator.SetTrigger("next");
         }
 
-        public void SetHasRelic(bool bo)
+        public void SetHasRelic(bool hasRelic)
         {
-            m_HasRelic = bo;
+            m_HasRelic = hasRelic;
         }
         
         public void ShowNextPanel()
         {
             if (m_HasRelic)
             {
-                Game.Rarity rare;
+                Game.Rarity rarity;
                 int value = UnityEngine.Random.Range(0, 100);
                 if (value < 40)
                 {
-                    rare = Game.Rarity.Rare;
+                    rarity = Game.Rarity.Rare;
                 }
                 else
                 {
-                    rare = Game.Rarity.Common;
+                    rarity = Game.Rarity.Common;
                 }
 
                 if (m_IsBoss || m_BossChest)
                 {
-                    rare = Game.Rarity.Boss;
+                    rarity = Game.Rarity.Boss;
                 }
-                ShowRelics(rare);
+                ShowRelics(rarity);
                 m_HasRelic = false;
             }
             else
@@ -246,11 +246,11 @@ namespace Item
             GameManager.Instance.CurrentLevel++;
         }
 
-        public void ActiveButton(bool bo)
+        public void ActiveButton(bool interactable)
         {
             for (int i = 0; i < m_ButtonPannel.Length; i++)
             {
-                m_ButtonPannel[i].interactable = bo;
+                m_ButtonPannel[i].interactable = interactable;
             }
         }
 
@@ -348,16 +348,16 @@ namespace Item
         {
             m_Relics.Clear();
         
-            List<ARelic> test = GetRelics(2, rarity);
+            List<ARelic> relics = GetRelics(2, rarity);
         
             m_CanvasRelics.SetActive(true);
             ResetAnimator();
         
             int index = 0;
         
-            foreach (ARelic rel in test)
+            foreach (ARelic relicPrefab in relics)
             {
-                var relic = Instantiate(rel, Vector3.zero, Quaternion.identity, m_RelicParent);
+                var relic = Instantiate(relicPrefab, Vector3.zero, Quaternion.identity, m_RelicParent);
                 
                 
                 m_Cards[index].GetComponent<RelicCard>().Relic = relic.GetComponent<GameItem>();
@@ -372,7 +372,7 @@ namespace Item
         {
             List<ARelic> relics = new List<ARelic>();
 
-            Game.Rarity rare;
+            Game.Rarity relicRarity;
             int randomBoss = Random.Range(0, 2);
 
             for (int i = 0; i < number; i++)
@@ -382,11 +382,11 @@ namespace Item
                 int value = UnityEngine.Random.Range(0, 100);
                 if (value < 40)
                 {
-                    rare = Game.Rarity.Rare;
+                    relicRarity = Game.Rarity.Rare;
                 }
                 else
                 {
-                    rare = Game.Rarity.Common;
+                    relicRarity = Game.Rarity.Common;
                 }
 
                 if (m_IsBoss || m_BossChest)
@@ -394,17 +394,17 @@ namespace Item
                     Debug.Log(randomBoss);
                     if (i == randomBoss)
                     {
-                        rare = Game.Rarity.Boss;
+                        relicRarity = Game.Rarity.Boss;
                     }
                     else
                     {
-                        rare = Game.Rarity.Rare;
+                        relicRarity = Game.Rarity.Rare;
                     }
                 }
 
                 do
                 {
-                    rndRelic = m_RelicManager.GetRelic(rare);
+                    rndRelic = m_RelicManager.GetRelic(relicRarity);
                 } while (relics.Any(relic => relic.GetComponent<GameItem>().ItemId == rndRelic.GetComponent<GameItem>().ItemId));
                 relics.AddRange(rndRelic.GetComponents<ARelic>().ToList());
 
@@ -415,45 +415,45 @@ namespace Item
             return relics;
         }
 
-        public void GetVisualEffectRelic(List<ARelic> rel)
+        public void GetVisualEffectRelic(List<ARelic> relics)
         {
             for (int i = 0; i < m_VisualEffectRelic.Length; i++)
             {
                 m_VisualEffectRelic[i].SetActive(false);
             }
 
-            for (int i = 0; i < rel.Count; i++)
+            for (int i = 0; i < relics.Count; i++)
             {
                 if (i == 0)
                 {
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Common)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Common)
                     {
                         m_VisualEffectRelic[0].SetActive(true);
                     }
 
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Rare)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Rare)
                     {
                         m_VisualEffectRelic[1].SetActive(true);
                     }
 
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Boss)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Boss)
                     {
                         m_VisualEffectRelic[2].SetActive(true);
                     }
                 }
                 if (i == 1)
                 {
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Common)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Common)
                     {
                         m_VisualEffectRelic[3].SetActive(true);
                     }
 
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Rare)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Rare)
                     {
                         m_VisualEffectRelic[4].SetActive(true);
                     }
 
-                    if (rel[i].GetComponent<Relic>().Rarity == Game.Rarity.Boss)
+                    if (relics[i].GetComponent<Relic>().Rarity == Game.Rarity.Boss)
                     {
                         m_VisualEffectRelic[5].SetActive(true);
                     }

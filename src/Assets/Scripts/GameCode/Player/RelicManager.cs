@@ -87,13 +87,13 @@ namespace Player
             string[] gotRelicsID = PlayerPrefs.GetString("Relics").Split(',');
 
             List<Relic> tmpRelics = new List<Relic>();
-            List<GameObject> go = new List<GameObject>();
+            List<GameObject> relicObjects = new List<GameObject>();
             foreach (string id in gotRelicsID)
             {
                 Game.ItemName itemId = ((Game.ItemName)System.Enum.Parse(typeof(Game.ItemName), id));
                 GameObject rlc = Instantiate(GetRelicById(itemId).gameObject, Vector3.zero, Quaternion.identity);
 
-                go.Add(rlc);
+                relicObjects.Add(rlc);
                 tmpRelics.Add(rlc.GetComponent<Relic>());
             }
 
@@ -101,14 +101,14 @@ namespace Player
             // Relique recu dans le jeu remove des relique disponible pour le joueur
             if (MissionManager.instance.RelicReward().Count > 0)
             {
-                for (int i = 0; i < go.Count; i++)
+                for (int i = 0; i < relicObjects.Count; i++)
                 {
                     for (int j = 0; j < MissionManager.instance.RelicReward().Count; j++)
                     {
-                        if (go[i].GetComponent<Item.GameItem>().ItemId == MissionManager.instance.RelicReward()[j].GetComponent<Item.GameItem>().ItemId)
+                        if (relicObjects[i].GetComponent<Item.GameItem>().ItemId == MissionManager.instance.RelicReward()[j].GetComponent<Item.GameItem>().ItemId)
                         {
-                            tmpRelics.Remove(go[i].GetComponent<Relic>());
-                            Destroy(go[i]);
+                            tmpRelics.Remove(relicObjects[i].GetComponent<Relic>());
+                            Destroy(relicObjects[i]);
                         }
                     }
                 }

@@ -4,33 +4,32 @@ namespace Player
 {
     public class DoubleAttaque : ARelic
     {
-        private bool isUsedF = false;
-        private bool m_pendentUse = false;
+        private bool m_VengeanceActive = false;
+        private bool m_PendantShown = false;
         public override void Active(PlayerData player)
         {
             CheckSingleUse();
-            if (!m_pendentUse)
+            if (!m_PendantShown)
             {
                 PlayerData.Instance.Inventory.SwitchPendentif(3);
-                m_pendentUse = true;
+                m_PendantShown = true;
             }
-            if (isUsedF)
+            if (m_VengeanceActive)
             {
                 if (PlayerData.Instance.Life > (PlayerData.Instance.MaxLife * 30)/(100))
                 {
                     PlayerData.Instance.Multiplicateur = PlayerData.Instance.Multiplicateur / 2;
                     PlayerData.Instance.FxVengence.SetActive(false);
-                    isUsedF = false;
+                    m_VengeanceActive = false;
                     return;
                 }
             }
 
-            if ((PlayerData.Instance.Life <= (PlayerData.Instance.MaxLife * 30) / 100) && !isUsedF)
+            if ((PlayerData.Instance.Life <= (PlayerData.Instance.MaxLife * 30) / 100) && !m_VengeanceActive)
             {
-                int multi = PlayerData.Instance.Multiplicateur;
-                PlayerData.Instance.Multiplicateur = multi * 2;
+                PlayerData.Instance.Multiplicateur *= 2;
                 PlayerData.Instance.FxVengence.SetActive(true);
-                isUsedF = true;
+                m_VengeanceActive = true;
             }
         }
     }

@@ -8,12 +8,12 @@ namespace Player
         {
             CheckSingleUse();
             GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject g in enemys)
+            foreach (GameObject enemy in enemys)
             {
-                if (g.GetComponent<Ennemy.EnnemyClass>().Life < g.GetComponent<Ennemy.EnnemyClass>().MaxLife * (20)/100)
+                if (enemy.GetComponent<Ennemy.EnnemyClass>().Life < enemy.GetComponent<Ennemy.EnnemyClass>().MaxLife * (20)/100)
                 {
                     print("Relic : Execute");
-                    g.GetComponent<Ennemy.EnnemyClass>().Life = 0;
+                    enemy.GetComponent<Ennemy.EnnemyClass>().Life = 0;
                 }
             }
         }

@@ -8,8 +8,7 @@ namespace Player
         public override void Active(PlayerData player)
         {
             CheckSingleUse();
-            int multi = PlayerData.Instance.Multiplicateur;
-            PlayerData.Instance.Multiplicateur = multi * 2;
+            PlayerData.Instance.Multiplicateur *= 2;
             if (!PlayerPrefs.HasKey("Berserk"))
             {
                 if (PlayerData.Instance.Life > PlayerData.Instance.MaxLife / 2)

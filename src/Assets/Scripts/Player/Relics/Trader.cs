@@ -12,9 +12,9 @@ namespace Player
         {
             CheckSingleUse();
             GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
-            foreach (GameObject g in items)
+            foreach (GameObject item in items)
             {
-                g.GetComponent<GameItem>().Price -= (m_Percent * g.GetComponent<GameItem>().Price)/100;
+                item.GetComponent<GameItem>().Price -= (m_Percent * item.GetComponent<GameItem>().Price)/100;
             }
         }
     }

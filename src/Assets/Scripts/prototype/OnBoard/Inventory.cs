@@ -43,7 +43,7 @@ namespace Player
             switch (id)
             {
                 //potion
-                case 0:
+                case PotionID:
                     {
                         return NbPotions < MaxPotions;          
                     }
@@ -69,13 +69,13 @@ namespace Player
             switch (item.ID)
             {
                 //potion
-                case 0:
+                case PotionID:
                     {
                         m_NbPotions++;
                         break;
                     }
                 //arme
-                case 1:
+                case WeaponID:
                     {
                         SwitchWeapon(item);
                         GameManager.Instance.AddRemoveWeapon(GameManager.Instance.CurrentWeapon.GetComponent<Weapon>().RarityIndex, false, GameManager.Instance.CurrentWeapon);
@@ -98,7 +98,7 @@ namespace Player
                         break;
                     }
                 //relis
-                case 2:
+                case RelicID:
                     {
                         if (item.GetComponent<ARelic>().IsConsommable)
                         {
@@ -123,15 +123,15 @@ namespace Player
             if (!item.HasVisualHat)
                 return;
 
-            bool check = false;
+            bool hatShown = false;
 
             foreach (var hat in m_PlayerHats)
             {
                 hat.gameObject.SetActive(hat.ItemId == item.ItemId);
                 if (hat.gameObject.activeSelf)
-                    check = true;
+                    hatShown = true;
             }
-            if (!check)
+            if (!hatShown)
                 m_PlayerHats[0].gameObject.SetActive(true);
         }
 
