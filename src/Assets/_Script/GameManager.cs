@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
 
     }
 
-    public void AddRemoveWeapon(int index, bool remove, Item.GameItem Witem)
+    public void AddRemoveWeapon(int index, bool remove, Item.GameItem weapon)
     {
         switch (index)
         {
@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour
                 {
                     for (int i = 0; i < m_WeaponCommon.Count; i++)
                     {
-                        if (Witem.ItemId == m_WeaponCommon[i].ItemId)
+                        if (weapon.ItemId == m_WeaponCommon[i].ItemId)
                         {
                             m_WeaponCommon.Remove(m_WeaponCommon[i]);
                             i--;
@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_WeaponCommon.Add(Witem);
+                    m_WeaponCommon.Add(weapon);
                 }
                 break;
             case 1:
@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour
                 {
                     for (int i = 0; i < m_WeaponRare.Count; i++)
                     {
-                        if (Witem.ItemId == m_WeaponRare[i].ItemId)
+                        if (weapon.ItemId == m_WeaponRare[i].ItemId)
                         {
                             m_WeaponRare.Remove(m_WeaponRare[i]);
                             i--;
@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_WeaponRare.Add(Witem);
+                    m_WeaponRare.Add(weapon);
                 }
                 break;
             case 2:
@@ -233,7 +233,7 @@ public class GameManager : MonoBehaviour
                 {
                     for (int i = 0; i < m_WeaponEpic.Count; i++)
                     {
-                        if(Witem.ItemId == m_WeaponEpic[i].ItemId)
+                        if(weapon.ItemId == m_WeaponEpic[i].ItemId)
                         {
                             m_WeaponEpic.Remove(m_WeaponEpic[i]);
                             i--;
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_WeaponEpic.Add(Witem);
+                    m_WeaponEpic.Add(weapon);
                 }
                 break;
             default:
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour
                 {
                     for (int i = 0; i < m_WeaponCommon.Count; i++)
                     {
-                        if (Witem.ItemId == m_WeaponCommon[i].ItemId)
+                        if (weapon.ItemId == m_WeaponCommon[i].ItemId)
                         {
                             m_WeaponCommon.Remove(m_WeaponCommon[i]);
                             i--;
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_WeaponCommon.Add(Witem);
+                    m_WeaponCommon.Add(weapon);
                 }
                 break;
         }
@@ -270,14 +270,14 @@ public class GameManager : MonoBehaviour
     #endregion
 
     #region Method
-    protected IEnumerator InterractIsland(int nbScene, bool isFortress, int backgroundId, float delay)
+    protected IEnumerator InterractIsland(int nbTable, bool isFortress, int backgroundId, float delay)
     {
         FeedBackManager.Instance.FadeScreen();
         AudioManager.instance.ChangeValueMixer("map", -80f, 5.5f);
         yield return new WaitForSeconds(delay);
         FeedBackManager.Instance.FadeScreen(false);
-        InterfaceManager.Instance.InitNextStep(nbScene-1);
-        m_FightManager.FightLevel(nbScene, isFortress, backgroundId);
+        InterfaceManager.Instance.InitNextStep(nbTable-1);
+        m_FightManager.FightLevel(nbTable, isFortress, backgroundId);
         AudioManager.instance.ChangeValueMixer("fight", -5f, 1.5f);
         CameraManager.Instance.ActiveFightCam();
         InterfaceManager.Instance.ChangeInterface((int)MapPhases.STATE_FIGHT);
@@ -374,22 +374,17 @@ public class GameManager : MonoBehaviour
     /// <returns></returns>
     public GameObject RandomEnnemy()
     {
-        GenericLootDropItemGameObject cw = m_Levels[CurrentLevel].LootProbability(m_Levels[CurrentLevel].m_EnnemyGroup);
-        return cw.item;
+        return m_Levels[CurrentLevel].LootProbability(m_Levels[CurrentLevel].m_EnnemyGroup).item;
     }
 
     public void RemoveEvent()
     {
-
-        List<GenericLootDropItemGameObject> listEvent = m_Levels[CurrentLevel].CheckIfEvent();
-        
-
-        for (int i = 0; i < m_Levels[CurrentLevel].CheckIfEvent().Count;i++)
+        for (int i = 0; i < m_Levels[CurrentLevel].GetEnnemyGroup().Count;i++)
         {
-            if (m_Levels[CurrentLevel].CheckIfEvent()[i].item.GetComponent<EventIsland>())
+            if (m_Levels[CurrentLevel].GetEnnemyGroup()[i].item.GetComponent<EventIsland>())
             {
                 
-                m_Levels[CurrentLevel].CheckIfEvent().Remove(m_Levels[CurrentLevel].CheckIfEvent()[i]);
+                m_Levels[CurrentLevel].GetEnnemyGroup().Remove(m_Levels[CurrentLevel].GetEnnemyGroup()[i]);
                 i--;
             }
         }
@@ -400,15 +395,13 @@ public class GameManager : MonoBehaviour
     /// <returns></returns>
     public GameObject RandomBackground()
     {
-        GenericLootDropItemGameObject cw = m_Levels[CurrentLevel].LootProbability(m_Levels[CurrentLevel].m_IslandList);
-        return cw.item;
+        return m_Levels[CurrentLevel].LootProbability(m_Levels[CurrentLevel].m_IslandList).item;
     }
 
     public void GameOver()
     {
         InterfaceManager.Instance.CleanInterface();
         PlayerData.Instance.Coin =PlayerData.Instance.Coin * 20 / 100;
-        int mGold = PlayerData.Instance.Coin;
         PlayerData.Instance.Inventory.NbPotions = 0;
         PlayerData.Instance.Life = PlayerData.Instance.MaxLife;
         CameraManager.Instance.ActiveFollowCamera();
@@ -473,9 +466,9 @@ public class GameManager : MonoBehaviour
 
     public int CurrentLevel { get => m_CurrentLevel; set => m_CurrentLevel = value; }
 
-    public int GetlootChest { get => m_ChanceToHaveChest; set => m_ChanceToHaveChest = value; }
-    public int GetHasRelic { get => m_ChanceToHaveRelic; set => m_ChanceToHaveRelic = value; }
-    public int GetRarityRelic { get => m_RarityRelic; set => m_RarityRelic = value; }
+    public int ChanceToHaveChest { get => m_ChanceToHaveChest; set => m_ChanceToHaveChest = value; }
+    public int ChanceToHaveRelic { get => m_ChanceToHaveRelic; set => m_ChanceToHaveRelic = value; }
+    public int RarityRelic { get => m_RarityRelic; set => m_RarityRelic = value; }
 
     public int Luck { get => m_luck; set => m_luck = value; }
 
@@ -568,7 +561,6 @@ public abstract class GenericLootDropTable<T, U> where T : GenericLootDropItem<U
     private float TotalWeight(List<T> listProb)
     {
         float total = 0;
-        float finalTotal = 0;
 
         foreach (T lootDrop in listProb)
         {
@@ -586,8 +578,7 @@ public abstract class GenericLootDropTable<T, U> where T : GenericLootDropItem<U
 
 
         }
-        finalTotal = total;
-        return finalTotal;
+        return total;
     }
 
     /// <summary>
@@ -618,17 +609,17 @@ public abstract class GenericLootDropTable<T, U> where T : GenericLootDropItem<U
         return m_DialID;
     }
 
-    public T GetIslandID(int n)
+    public T GetIsland(int n)
     {
         return m_IslandList[n];
     }
 
-    public T GetChestID(int n)
+    public T GetChest(int n)
     {
       return m_Chest[n]; 
     }
 
-    public List<T> CheckIfEvent()
+    public List<T> GetEnnemyGroup()
     {
         return m_EnnemyGroup;
     }

@@ -21,8 +21,8 @@ public class Tutorial : MonoBehaviour
     private GameObject m_LinePoint;
 
     private bool m_isUsed = false;
-    private bool m_stepForUsed;
-    private bool m_stepForUsedtwo;
+    private bool m_StepFiveDone;
+    private bool m_StepThreeDone;
 
     public static Tutorial Instance;
 
@@ -75,12 +75,12 @@ public class Tutorial : MonoBehaviour
 
     public void StepThree()
     {
-        if (!m_stepForUsedtwo)
+        if (!m_StepThreeDone)
         {
             m_Setp[1].SetActive(false);
             m_Setp[2].SetActive(true);
             GetComponent<Collider2D>().enabled = true;
-            m_stepForUsedtwo = true;
+            m_StepThreeDone = true;
         }
     }
 
@@ -95,12 +95,12 @@ public class Tutorial : MonoBehaviour
 
     public void StepFive()
     {
-        if (!m_stepForUsed)
+        if (!m_StepFiveDone)
         {
             GetComponent<Collider2D>().enabled = true;
             m_Setp[3].SetActive(false);
             m_Setp[4].SetActive(true);
-            m_stepForUsed = true;
+            m_StepFiveDone = true;
         }
     }
 

@@ -145,15 +145,15 @@ public class EventIsland : MonoBehaviour
 
         m_NumberChest = chestRd;
 
-        Vector3 orginalpos = m_ChestSpawn.transform.position;
+        Vector3 spawnPosition = m_ChestSpawn.transform.position;
 
         for (int i = 0; i < chestRd; i++)
         {
             int rd = Random.Range(0, m_Chest.Length);
 
-            GameObject chestInstantiate = Instantiate(m_Chest[rd], orginalpos, this.transform.rotation, this.transform);
-            chestInstantiate.GetComponent<TreasurIslandEvent>().GetEventIsland = this.GetComponent<EventIsland>();
-            orginalpos.x -= 13;
+            GameObject chestInstantiate = Instantiate(m_Chest[rd], spawnPosition, this.transform.rotation, this.transform);
+            chestInstantiate.GetComponent<TreasurIslandEvent>().EventIsland = this.GetComponent<EventIsland>();
+            spawnPosition.x -= 13;
         }
     }
 
@@ -282,9 +282,9 @@ public class EventIsland : MonoBehaviour
         Invoke(nameof(LeaveIsland), delay);
     }
 
-    public void GiveGold(int m_numberGold)
+    public void GiveGold(int amount)
     {
-        PlayerData.Instance.Coin += m_numberGold;
+        PlayerData.Instance.Coin += amount;
     }
     
     public void ChangeIndexPotion(int n)

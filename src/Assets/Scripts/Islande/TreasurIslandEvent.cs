@@ -21,7 +21,7 @@ public class TreasurIslandEvent : MonoBehaviour
         FeedBackManager.Instance.StealCoinFeedBack(gameObject);
     }
 
-    public EventIsland GetEventIsland
+    public EventIsland EventIsland
     {
         set
         {

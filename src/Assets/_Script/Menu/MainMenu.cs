@@ -47,9 +47,9 @@ namespace Menu
 
             if (PlayerPrefs.HasKey("FxSound"))
             {
-                bool isSound = PlayerPrefs.GetInt("FxSound") == 1;
-                AppData.Instance.IsFxSound = isSound;
-                m_SoundFxSwitch.IsActive = isSound;
+                bool isFxSound = PlayerPrefs.GetInt("FxSound") == 1;
+                AppData.Instance.IsFxSound = isFxSound;
+                m_SoundFxSwitch.IsActive = isFxSound;
             }
             else
             {
