@@ -40,7 +40,7 @@ public class AudioManager : MonoBehaviour
 
     public void ChangeValueMixer(string name, float volume, float duration)
     {
-        var lvl = GetMasterLevel(name);
+        var lvl = GetMixerLevel(name);
         StartCoroutine(LerpSound(name, lvl, volume, duration));
     }
     public void CutSong()
@@ -60,11 +60,11 @@ public class AudioManager : MonoBehaviour
     System.Collections.IEnumerator LerpSound(string name, float currentVolume, float destinationVolume, float duration)
     {
         float t = 0;
-        float m_volume = currentVolume;
+        float volume = currentVolume;
         while (t < 1)
         {
-            m_volume = Mathf.Lerp(currentVolume, destinationVolume, t);
-            m_audioMix.SetFloat(name, m_volume);
+            volume = Mathf.Lerp(currentVolume, destinationVolume, t);
+            m_audioMix.SetFloat(name, volume);
             t += Time.deltaTime / duration;
             yield return null;
         }
@@ -84,7 +84,7 @@ public class AudioManager : MonoBehaviour
 
 
 
-    public float GetMasterLevel(string name)
+    public float GetMixerLevel(string name)
     {
         if (m_audioMix.GetFloat(name, out float volume))
             return volume;

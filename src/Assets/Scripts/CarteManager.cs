@@ -33,11 +33,11 @@ public class CarteManager : MonoBehaviour
         StartCoroutine(HideCarte());
     }
 
-    public void SetButton(bool bo)
+    public void SetButton(bool interactable)
     {
         for (int i = 0; i < BtnMap.Length; i++)
         {
-            BtnMap[i].interactable = bo;
+            BtnMap[i].interactable = interactable;
         }
     }
 
@@ -104,11 +104,11 @@ public class CarteManager : MonoBehaviour
         m_AnimatorCarte.SetTrigger("suivant");
     }
 
-    public void ChangeStateCarteRenderer(bool bo)
+    public void ChangeStateCarteRenderer(bool active)
     {
         for (int i = 0; i < MapObject.Length; i++)
         {
-            MapObject[i].SetActive(bo);
+            MapObject[i].SetActive(active);
         }
     }
 
@@ -131,9 +131,9 @@ public class CarteManager : MonoBehaviour
         return indexMap;
     }
 
-    public void SetTriggerAnim(string s)
+    public void SetTriggerAnim(string trigger)
     {
-        m_AnimatorCarte.SetTrigger(s);
+        m_AnimatorCarte.SetTrigger(trigger);
     }
 
     public void EnableGameObject(GameObject go)

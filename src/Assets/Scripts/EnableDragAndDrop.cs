@@ -21,7 +21,7 @@ public class EnableDragAndDrop : MonoBehaviour {
     [SerializeField]
     private GameObject m_FightCam;
 
-    private float m_inityGyrox;
+    private float m_initGyrox;
     private float m_initGyroy;
 
     private float m_previousGyrox;
@@ -41,9 +41,9 @@ public class EnableDragAndDrop : MonoBehaviour {
         m_initCameraPos = m_FightCam.transform.position;
 
         m_initGyroy = Input.acceleration.y;
-        m_inityGyrox = Input.acceleration.x;
+        m_initGyrox = Input.acceleration.x;
 
-        m_previousGyrox = m_inityGyrox;
+        m_previousGyrox = m_initGyrox;
         m_previousGyroy = m_initGyroy;
 
         m_CamPreviousPos = m_FightCam.transform.localPosition;

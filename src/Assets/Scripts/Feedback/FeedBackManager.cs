@@ -66,10 +66,10 @@ public class FeedBackManager : MonoBehaviour
     }
 
 
-    public void BlindNess(bool k)
+    public void BlindNess(bool blind)
     {
         m_AnimBlindness.Rebind();
-        if (k)
+        if (blind)
         {
             m_AnimBlindness.SetTrigger("blind");
         }
@@ -120,11 +120,11 @@ public class FeedBackManager : MonoBehaviour
         InstantiateAndDestroy(m_FxSmoke, position, delay);
     }
 
-    public void InstantiateAndDestroy(GameObject InstantiateObject, Vector3 position,float delay)
+    public void InstantiateAndDestroy(GameObject prefab, Vector3 position,float delay)
     {
-        GameObject temp = Instantiate(InstantiateObject,position,Quaternion.identity, transform.parent);
+        GameObject instance = Instantiate(prefab,position,Quaternion.identity, transform.parent);
 
-        Destroy(temp, delay);
+        Destroy(instance, delay);
     }
 
 
@@ -173,17 +173,17 @@ public class FeedBackManager : MonoBehaviour
 
     public void ShakeObject(GameObject go, float duration, float radiusShake)
     {
-        StartCoroutine(ShakeObjectNum(go, duration, radiusShake));
+        StartCoroutine(ShakeObjectCo(go, duration, radiusShake));
     }
 
-    IEnumerator ShakeObjectNum(GameObject go,float duration,float radiusShake)
+    IEnumerator ShakeObjectCo(GameObject go,float duration,float radiusShake)
     {
         
-        float initDuration = 0;
+        float elapsed = 0;
         Vector3 initPosition = go.transform.position;
-        while (initDuration < duration)
+        while (elapsed < duration)
         {
-            initDuration += Time.deltaTime;
+            elapsed += Time.deltaTime;
             if(go != null)
             {
                 go.transform.position = initPosition + Random.insideUnitSphere * radiusShake;
@@ -214,7 +214,6 @@ public class FeedBackManager : MonoBehaviour
     {
         float elapsedTime = 0;
 
-        Vector3 initPos = go.transform.position;
         yield return new WaitForSeconds(delay);
         go.GetComponent<Rigidbody2D>().isKinematic = true;
 
@@ -232,9 +231,9 @@ public class FeedBackManager : MonoBehaviour
         HealFeedBack(target.transform.position);
 
     }
-    public void MissFeedBack( Vector3 t)
+    public void MissFeedBack( Vector3 position)
     {
-        GameObject missFeedBack = Instantiate(m_MissFeedBack, t, m_MissFeedBack.transform.rotation, transform);
+        GameObject missFeedBack = Instantiate(m_MissFeedBack, position, m_MissFeedBack.transform.rotation, transform);
 
         Destroy(missFeedBack, 1.5f);
     }
@@ -247,10 +246,10 @@ public class FeedBackManager : MonoBehaviour
         }
     }
 
-    public void FXPouff(Vector3 t)
+    public void FXPouff(Vector3 position)
     {
-        GameObject m_FxP = Instantiate(m_FxSmoke, t , m_FxSmoke.transform.rotation, transform);
-        Destroy(m_FxP, 1.5f);
+        GameObject smoke = Instantiate(m_FxSmoke, position , m_FxSmoke.transform.rotation, transform);
+        Destroy(smoke, 1.5f);
     }
 
 

@@ -48,16 +48,15 @@ public class MouseMove2D : MonoBehaviour
             mousePosition = cam.ScreenToWorldPoint(mousePosition);
 
             transform.position = mousePosition;
-            Vector3 temp = m_FightCam.transform.position;
 
             m_FightCam.transform.position += new Vector3(mousePosition.x - m_previousPos.x, mousePosition.y - m_previousPos.y , 0) * Time.deltaTime *2;
-            Vector3 offset = m_FightCam.transform.position;
+            Vector3 cameraPosition = m_FightCam.transform.position;
 
-            offset.x = Mathf.Clamp(m_FightCam.transform.localPosition.x, 20, 26);
-            offset.y = Mathf.Clamp(m_FightCam.transform.localPosition.y, 3, 6);
+            cameraPosition.x = Mathf.Clamp(m_FightCam.transform.localPosition.x, 20, 26);
+            cameraPosition.y = Mathf.Clamp(m_FightCam.transform.localPosition.y, 3, 6);
 
 
-            m_FightCam.transform.localPosition = offset;
+            m_FightCam.transform.localPosition = cameraPosition;
             
             m_previousPos = mousePosition;
         }

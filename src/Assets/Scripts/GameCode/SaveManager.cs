@@ -177,10 +177,10 @@ public class SaveManager : MonoBehaviour
 
     public void LoadMap()
     {
-        GetInitIslandLoad(PlayerPrefs.GetInt("IndexCarte"));
+        InitIslandLoad(PlayerPrefs.GetInt("IndexCarte"));
     }
 
-    private void GetInitIslandLoad(int indexCarte)
+    private void InitIslandLoad(int indexCarte)
     {
         switch (indexCarte)
         {

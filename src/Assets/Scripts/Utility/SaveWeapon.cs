@@ -6,11 +6,11 @@ public class SaveWeapon : MonoBehaviour
     [SerializeField]
     private GameObject[] m_Weapons;
 
-    public static SaveWeapon insante;
+    public static SaveWeapon instance;
 
     private void Awake()
     {
-        insante = this;
+        instance = this;
     }
 
     void Start()

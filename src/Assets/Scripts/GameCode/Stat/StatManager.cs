@@ -10,10 +10,10 @@ public class Statistic
     StatID SID;
     private int m_Value;
 
-    public Statistic(StatID n, int val)
+    public Statistic(StatID id, int value)
     {
-        SID = n;
-        m_Value = val;
+        SID = id;
+        m_Value = value;
     }
 
     public StatID ID { get { return SID; } set { SID = value; } }
@@ -76,24 +76,24 @@ public class StatManager : MonoBehaviour
         return data;
     }
 
-    public void IncreaseStat(StatID IDstat, int value)
+    public void IncreaseStat(StatID id, int value)
     {
         for (int i = 0; i < stat.Count; i++)
         {
-            if (IDstat == stat[i].ID)
+            if (id == stat[i].ID)
             {
                 stat[i].Val += value;
                 return;
             }
         }
-        Statistic newStat = new Statistic(IDstat, value);
+        Statistic newStat = new Statistic(id, value);
         stat.Add(newStat);
     }
-    public int GetStatValue(StatID SID)
+    public int GetStatValue(StatID id)
     {
         for (int i = 0; i < stat.Count; i++)
         {
-            if (stat[i].ID == SID)
+            if (stat[i].ID == id)
             {
                 return stat[i].Val;
             }
@@ -101,11 +101,11 @@ public class StatManager : MonoBehaviour
         return -1;
     }
 
-    public Statistic GetStat(StatID SID)
+    public Statistic GetStat(StatID id)
     {
         for (int i = 0; i < stat.Count; i++)
         {
-            if (stat[i].ID == SID)
+            if (stat[i].ID == id)
             {
                 return stat[i];
             }

@@ -44,9 +44,9 @@ public class Timer : MonoBehaviour
     }
 
 
-    public void EnableTimer(float m_value)
+    public void EnableTimer(float seconds)
     {
-        m_Timer = m_value;
+        m_Timer = seconds;
         m_Text.gameObject.SetActive(true);
         m_Active = true;
     }

@@ -62,13 +62,11 @@ public class MissionManager : MonoBehaviour
     public void LoadRelic()
     {
         string[] cutString = PlayerPrefs.GetString("Reward").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-        List<Player.Relic> test = new List<Player.Relic>();
-
 
         foreach (var item in cutString)
         {
-            Game.ItemName newEnum = (Game.ItemName)Enum.Parse(typeof(Game.ItemName), item);
-            var tmp = Instantiate(Player.RelicManager.instance.GetRelicById(newEnum).gameObject, Vector3.zero, Quaternion.identity, this.transform);
+            Game.ItemName itemId = (Game.ItemName)Enum.Parse(typeof(Game.ItemName), item);
+            var tmp = Instantiate(Player.RelicManager.instance.GetRelicById(itemId).gameObject, Vector3.zero, Quaternion.identity, this.transform);
 
             m_RelicsReward.Add(tmp); 
         }
@@ -202,13 +200,13 @@ public class MissionManager : MonoBehaviour
         m_isReady = true;
     }
 
-    public void Save(string path, List<SaveMission> t)
+    public void Save(string path, List<SaveMission> missions)
     {
         BinaryFormatter formatter = new BinaryFormatter();
 
         FileStream stream = File.Create(path);
 
-        formatter.Serialize(stream, t);
+        formatter.Serialize(stream, missions);
 
         stream.Close();
     }
@@ -220,11 +218,11 @@ public class MissionManager : MonoBehaviour
 
         using FileStream stream = File.Open(path, FileMode.Open);
 
-        List<SaveMission> t = (List<SaveMission>)formatter.Deserialize(stream);
+        List<SaveMission> missions = (List<SaveMission>)formatter.Deserialize(stream);
 
         stream.Close();
 
-        return t;
+        return missions;
     }
 
     public void LoadAndGenerateMission()
@@ -295,9 +293,9 @@ public class MissionManager : MonoBehaviour
     {
         for (int i = 0; i < GameMission.Count; i++)
         {
-            var ListMission = GameMission[i].GetComponents<AMission>();
+            var missions = GameMission[i].GetComponents<AMission>();
 
-            foreach (var item in ListMission)
+            foreach (var item in missions)
             {
                 if (item.GameEvt == evt && item.SceneEvt == scene && id == item.IdACompter)
                 {
@@ -311,9 +309,9 @@ public class MissionManager : MonoBehaviour
     {
         for (int i = 0; i < GameMission.Count; i++)
         {
-            var ListMission = GameMission[i].GetComponents<AMission>();
+            var missions = GameMission[i].GetComponents<AMission>();
 
-            foreach (var item in ListMission)
+            foreach (var item in missions)
             {
                 if (item.GameEvt == evt && item.SceneEvt == scene)
                 {

@@ -64,9 +64,7 @@ public class QuestUI : MonoBehaviour {
             }
             else
             {
-                float tmpFloat = (float)mission.GetComponent<AMission>().ValueMission / (float)mission.GetComponent<AMission>().InitValue;
-
-                m_Bar.fillAmount=tmpFloat;
+                m_Bar.fillAmount = (float)mission.GetComponent<AMission>().ValueMission / mission.GetComponent<AMission>().InitValue;
             }
         }
 

@@ -13,9 +13,7 @@ public class EnableTimer : AMission {
         }
 
         
-            Timer tmp = Timer.instance;
-
-            tmp.EnableTimer(InitValue);
+            Timer.instance.EnableTimer(InitValue);
         
     }
 
