@@ -12,7 +12,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs J8–J13 played through the host's "Map2", then the fight's rules: priority, blindness, dodge, crit, shield, bleed.
+    // New run, continue, attack, action points, enemy turns and potion played through the host's "Map2", then the
+    // fight's rules: priority, blindness, dodge, crit, shield, bleed.
     public class FightTests
     {
         // ---- helpers ----
@@ -121,7 +122,7 @@ namespace Game.Tests
             for (int i = 0; i < 40 && Enemies.Length > 0; i++) Drag(s, Enemies[0]);
         }
 
-        // ---- J8 new run ----
+        // ---- new run ----
 
         [Fact]
         public void ANewRunStartsTheFirstIslandsFightAtTheMinimumLuck()
@@ -156,7 +157,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- J9 continue ----
+        // ---- continue ----
 
         [Fact]
         public void AContinuedRunComesBackAsSavedAndSailsToTheSavedIsland()
@@ -200,7 +201,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- J10 attack ----
+        // ---- attack ----
 
         [Fact]
         public void ATapOrADragHitsTheEnemyForTheWeaponsDamageAndTheLastDeathFindsTheTreasure()
@@ -233,7 +234,7 @@ namespace Game.Tests
             Assert.True(GameObject.FindWithTag("Chest") != null || Host.Find("ChoicePanel") != null);
         }
 
-        // ---- J11 action points ----
+        // ---- action points ----
 
         [Fact]
         public void AttacksEarnGemsThatPayForTheAttackBuffAndTheShield()
@@ -301,7 +302,7 @@ namespace Game.Tests
             Assert.Equal((0, 0), (before[0] - e[0].Life, before[2] - e[2].Life));
         }
 
-        // ---- J12 enemy turns ----
+        // ---- enemy turns ----
 
         [Fact]
         public void AnEnemyWhoseCounterIsFullWarnsThenStrikes()
@@ -474,7 +475,7 @@ namespace Game.Tests
             Assert.NotNull(Host.Find("GameOverPanel"));
         }
 
-        // ---- J13 potion ----
+        // ---- potion ----
 
         [Fact]
         public void APotionHealsItsShareOfTheMaxLifeForAGem()

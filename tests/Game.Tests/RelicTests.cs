@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // J17: each relic of the scene's RelicManager handed over by the game's own path (the shop's Inventory.AddItem on an
+    // Each relic of the scene's RelicManager handed over by the game's own path (the shop's Inventory.AddItem on an
     // instance, the treasure card, a saved run), its event fired, and the figure its Active changes.
     public class RelicTests
     {
